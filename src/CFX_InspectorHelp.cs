@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class CFX_InspectorHelp : MonoBehaviour
+{
+    public bool Locked;
+    public string Title;
+    public string HelpText;
+    public int MsgType;
+    
+    #region Private methods
+    /// <summary>
+    /// Reachable from the component's context menu to clear Locked.
+    /// </summary>
+    [ContextMenu("Unlock editing")]
+    void Unlock()
+    {
+        Locked = false;
+    }
+    #endregion
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace MicroUI
+{
+	/// <summary>
+	/// Holds no state. Windows locate it with FindObjectOfType in Awake.
+	/// </summary>
+	public class MicroUIWindowManager : MonoBehaviour
+	{
+	}
+}
