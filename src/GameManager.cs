@@ -12,7 +12,7 @@ using DarkTonic.MasterAudio;
 using I2.Loc;
 using PathologicalGames;
 using TMPro;
-using static ProfileManager;
+using static MicroUI.MicroUIProfileManager;
 
 /// <summary>
 /// Drives one puzzle level: board selection, pencil drag input, tool clicks, hints, mistakes,

@@ -10,6 +10,9 @@ namespace MicroUI
 public enum GameMode
 {
     NORMAL = 0,
+    EASY,
+    ADVANCED,
+    SORTED,
 }
 public class MicroUIProfileManager : MonoBehaviour
 {

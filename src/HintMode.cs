@@ -1,0 +1,6 @@
+public enum HintMode
+{
+    RANDOM,
+    SQUARE,
+    TILL_GENERATED
+}
