@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using DarkTonic.MasterAudio;
 using I2.Loc;
+using MicroUI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
