@@ -1,0 +1,100 @@
+// Stand-in for TextMesh Pro (TMPro): TMP_Text, TextMeshProUGUI, TMP_InputField (kept values; nothing drawn).
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public abstract class TMP_Text : MaskableGraphic
+    {
+        [SerializeField] private string _text = "";
+        public int pageToDisplay = 1;
+        public Material fontSharedMaterial;
+        public Color32 faceColor = new Color32(255, 255, 255, 255);
+
+        public virtual string text
+        {
+            get => _text;
+            set => _text = value;
+        }
+    }
+
+    public class TextMeshProUGUI : TMP_Text
+    {
+    }
+
+    // Focused by ActivateInputField or selection; Return or keypad Enter while focused ends the edit.
+    public class TMP_InputField : Selectable
+    {
+        [Serializable]
+        public class OnChangeEvent : UnityEvent<string>
+        {
+        }
+
+        [Serializable]
+        public class SubmitEvent : UnityEvent<string>
+        {
+        }
+
+        [SerializeField] private string _text = "";
+        public OnChangeEvent onValueChanged = new OnChangeEvent();
+        public SubmitEvent onEndEdit = new SubmitEvent();
+        public SubmitEvent onSubmit = new SubmitEvent();
+
+        public bool isFocused { get; private set; }
+
+        public string text
+        {
+            get => _text;
+            set
+            {
+                string v = value ?? "";
+                if (_text == v)
+                {
+                    return;
+                }
+                _text = v;
+                onValueChanged.Invoke(v);
+            }
+        }
+
+        public void ActivateInputField()
+        {
+            isFocused = true;
+            Select();
+        }
+
+        public void DeactivateInputField()
+        {
+            if (!isFocused)
+            {
+                return;
+            }
+            isFocused = false;
+            onEndEdit.Invoke(_text);
+        }
+
+        public override void OnSelect(BaseEventData eventData)
+        {
+            base.OnSelect(eventData);
+            isFocused = true;
+        }
+
+        public override void OnDeselect(BaseEventData eventData)
+        {
+            DeactivateInputField();
+            base.OnDeselect(eventData);
+        }
+
+        protected virtual void Update()
+        {
+            if (isFocused && (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter)))
+            {
+                DeactivateInputField();
+                onSubmit.Invoke(_text);
+            }
+        }
+    }
+}
