@@ -32,4 +32,17 @@ public class StartTests
         Assert.Equal("05MainScreen", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Assert.Equal("French", LocalizationManager.CurrentLanguage);
     }
+
+    [Fact]
+    public void WithoutThePublisherImageTheSplashMovesOnAtOnce()
+    {
+        HostFixture.NewWorld();
+
+        Game.Start();
+        HostFixture.Run("wait 2");
+
+        Assert.Null(GameObject.Find("LogoPub"));
+        Assert.Equal("01SplashDev", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Equal(1f, Toolbox.Instance.VolumeMusic);
+    }
 }
