@@ -170,7 +170,7 @@ namespace DG.Tweening
             int n = 0;
             foreach (Tween t in _tweens)
             {
-                if (!t.Killed && targetOrId != null && (targetOrId.Equals(t.Id) || ReferenceEquals(targetOrId, t.Target)))
+                if (!t.Killed && targetOrId != null && (t.Id != null && targetOrId.Equals(t.Id) || ReferenceEquals(targetOrId, t.Target)))
                 {
                     t.Killed = true;
                     n++;
@@ -183,7 +183,15 @@ namespace DG.Tweening
         {
             foreach (Tween t in _tweens.ToArray())
             {
-                t.Step(t.Unscaled ? unscaledDt : scaledDt);
+                try
+                {
+                    t.Step(t.Unscaled ? unscaledDt : scaledDt);
+                }
+                catch (Exception e)
+                {
+                    t.Killed = true; // as DOTween's safe mode: logged, the tween dropped, the others go on
+                    Debug.LogException(e);
+                }
             }
             _tweens.RemoveAll(t => t.Killed);
         }

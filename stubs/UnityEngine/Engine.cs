@@ -512,7 +512,8 @@ namespace UnityEngine
             if (v is UnityEventBase ev)
             {
                 UnityEventBase ne = (UnityEventBase)Activator.CreateInstance(t, true);
-                ev._calls.ForEach(d => ne._calls.Add(Remap(d, map)));
+                ev._calls.GetRange(0, ev._persistent).ForEach(d => ne._calls.Add(Remap(d, map)));
+                ne._persistent = ev._persistent;
                 return ne;
             }
             if (!Serializable(t) || SerializedFields(t).Length == 0)

@@ -8,24 +8,49 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
+    // The first _persistent calls were wired as a scene file would (by a builder, or before play): as Unity's
+    // persistent listeners they run first, outlive RemoveListener and RemoveAllListeners, and Instantiate copies them.
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> _calls = new List<Delegate>();
+        internal int _persistent;
 
-        public void RemoveAllListeners() => _calls.Clear();
+        internal void Add(Delegate call)
+        {
+            _calls.Insert(Engine.Playing && !Engine.Building ? _calls.Count : _persistent++, call);
+        }
+
+        internal void Remove(Delegate call)
+        {
+            for (int i = _calls.Count - 1; i >= _persistent; i--)
+            {
+                if (_calls[i].Equals(call))
+                {
+                    _calls.RemoveAt(i);
+                }
+            }
+        }
+
+        public void RemoveAllListeners() => _calls.RemoveRange(_persistent, _calls.Count - _persistent);
+
+        // As Unity, a call whose target object was destroyed is skipped.
+        internal static bool Live(Delegate d) => !(d.Target is Object o) || o;
     }
 
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
-        public void AddListener(UnityAction call) => _calls.Add(call);
-        public void RemoveListener(UnityAction call) => _calls.Remove(call);
+        public void AddListener(UnityAction call) => Add(call);
+        public void RemoveListener(UnityAction call) => Remove(call);
 
         public void Invoke()
         {
             foreach (Delegate d in _calls.ToArray())
             {
-                ((UnityAction)d)();
+                if (Live(d))
+                {
+                    ((UnityAction)d)();
+                }
             }
         }
     }
@@ -33,14 +58,17 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> call) => _calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => _calls.Remove(call);
+        public void AddListener(UnityAction<T0> call) => Add(call);
+        public void RemoveListener(UnityAction<T0> call) => Remove(call);
 
         public void Invoke(T0 arg0)
         {
             foreach (Delegate d in _calls.ToArray())
             {
-                ((UnityAction<T0>)d)(arg0);
+                if (Live(d))
+                {
+                    ((UnityAction<T0>)d)(arg0);
+                }
             }
         }
     }

@@ -228,7 +228,7 @@ namespace UnityEngine
         static readonly System.Random _rng = new System.Random();
 
         public static int Range(int min, int max) => max <= min ? min : _rng.Next(min, max);
-        public static float Range(float min, float max) => min + (float)_rng.NextDouble() * (max - min);
-        public static float value => (float)_rng.NextDouble();
+        public static float Range(float min, float max) => min + (float)(_rng.Next(16777217) / 16777216.0) * (max - min); // max included
+        public static float value => Range(0f, 1f);
     }
 }

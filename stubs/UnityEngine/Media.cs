@@ -33,7 +33,7 @@ namespace UnityEngine
             for (int i = 2; data[0] == 0xFF && data[1] == 0xD8 && i + 9 < data.Length;)
             {
                 int marker = data[i + 1];
-                if (data[i] != 0xFF)
+                if (data[i] != 0xFF || marker == 0xFF)
                 {
                     i++;
                 }

@@ -37,12 +37,12 @@ namespace UnityEngine
             return !IsNull(o);
         }
 
+        // As Unity: against a null reference, a destroyed object is null; two references compare by identity.
         public static bool operator ==(Object a, Object b)
         {
-            bool an = IsNull(a), bn = IsNull(b);
-            if (an || bn)
+            if ((object)a == null || (object)b == null)
             {
-                return an && bn;
+                return IsNull(a) && IsNull(b);
             }
             return ReferenceEquals(a, b);
         }

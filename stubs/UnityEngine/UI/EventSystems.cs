@@ -238,12 +238,20 @@ namespace UnityEngine.EventSystems
             return list;
         }
 
+        // As ExecuteEvents.Execute, a handler's exception is logged and the others still run.
         public static bool Execute<T>(GameObject go, Action<T> send) where T : class
         {
             List<T> handlers = Handlers<T>(go);
             foreach (T h in handlers)
             {
-                send(h);
+                try
+                {
+                    send(h);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
             }
             return handlers.Count > 0;
         }
