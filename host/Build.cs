@@ -95,17 +95,6 @@ namespace Host
             return LocalizationManager.GetTermTranslation(key) ?? key;
         }
 
-        // The product of the x scales up the parents (rotation is not applied here).
-        public static float WorldScale(Transform transform)
-        {
-            float scale = 1f;
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                scale *= t.localScale.x;
-            }
-            return scale;
-        }
-
         // A root that is a prefab from the start: its components never wake.
         public static GameObject NewPrefab(string name, bool ui = true)
         {

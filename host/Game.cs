@@ -191,19 +191,20 @@ public static class Game
         {
             return;
         }
-        if (_hovered != null && _hovered != go)
-        {
-            PointerHost.Exit(_hovered);
-        }
-        _hovered = go;
         if (go.GetComponent<Collider2D>() != null)
         {
+            // PointerHost.Enter sends the exits itself; a collider target only leaves the UI.
+            if (_hovered != null && _hovered != go)
+            {
+                PointerHost.Exit(_hovered);
+            }
             EngineHost.SetMousePosition(Centre(go));
         }
         else
         {
             PointerHost.Enter(go);
         }
+        _hovered = go;
         EngineHost.Step();
     }
 
@@ -260,7 +261,7 @@ public static class Game
     private static float TileSize(GameObject go)
     {
         BoxCollider2D box = go.GetComponent<BoxCollider2D>();
-        float size = box != null ? Math.Min(box.size.x, box.size.y) * Build.WorldScale(go.transform) : 0f;
+        float size = box != null ? Math.Min(box.size.x, box.size.y) * go.transform.lossyScale.x : 0f;
         return size > 0f ? size : 1f;
     }
 

@@ -25,12 +25,6 @@ namespace DG.Tweening
             return Make(target, duration, () => start = get(), p => set(start + (end - start) * p));
         }
 
-        private static Tweener Vec2(object target, Func<Vector2> get, Action<Vector2> set, Vector2 end, float duration)
-        {
-            Vector2 start = default;
-            return Make(target, duration, () => start = get(), p => set(start + (end - start) * p));
-        }
-
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
         {
             return Float(target, () => target.alpha, v => target.alpha = v, endValue, duration);
@@ -63,12 +57,12 @@ namespace DG.Tweening
 
         public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
         {
-            return Vec2(target, () => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration);
+            return Vec3(target, () => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration);
         }
 
         public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration)
         {
-            return Vec2(target, () => target.sizeDelta, v => target.sizeDelta = v, endValue, duration);
+            return Vec3(target, () => target.sizeDelta, v => target.sizeDelta = v, endValue, duration);
         }
 
         // Moves the world position from where it is through every point, at even speed along the lines.
