@@ -22,6 +22,10 @@ public static class Game
     {
         BootScenes.Register();
         MainScreenScene.Register();
+        SelectChapterScene.Register();
+        InGameScenes.Register();
+        CutScenes.Register();
+        MiniGameScene.Register();
         Prefabs.Register();
     }
 

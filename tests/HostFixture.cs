@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using MicroUI;
+using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -36,6 +39,19 @@ public static class HostFixture
         {
             Game.Execute(command);
         }
+    }
+
+    /// <summary>
+    /// Saves one active profile made as the game makes a new one, after the test's own edits, as
+    /// the save file's game line; the profile manager loads it when the main screen starts.
+    /// </summary>
+    public static PlayerProfile SaveProfile(string name, Action<PlayerProfile> edit = null)
+    {
+        MethodInfo generate = typeof(MicroUIProfileManager).GetMethod("GenerateNewPlayer", BindingFlags.NonPublic | BindingFlags.Static);
+        var profile = (PlayerProfile)generate.Invoke(null, new object[] { name });
+        edit?.Invoke(profile);
+        SaveSystem.SaveToDisk(JsonConvert.SerializeObject(new List<PlayerProfile> { profile }));
+        return profile;
     }
 
     private static void Record(Scene scene, LoadSceneMode mode)
