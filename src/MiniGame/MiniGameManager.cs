@@ -194,6 +194,20 @@ public void MovePieceTo(MiniGameNode targetNode) {
 	if (CurrentTurn == Type.KILLER) {
 		startPos = Killer.transform.position;
 	}
+	MiniGamePlayer piece = CurrentTurn == Type.KILLER ? Killer : Player;
+	Tween.ValueTo(piece.gameObject, startPos, targetPosition, 0.5f, pos => piece.transform.position = pos, () => {
+		piece.CurrentNode = targetNode;
+		piece.Busy        = false;
+		SomeOneIsMoving   = false;
+		SoundPlaying      = false;
+		CheckFinish();
+		if (KillerJailed) {
+			StartCoroutine(CoTriggerPolishments());
+			StartCoroutine(CoTriggerFeedbackDialog());
+		}
+		else
+			CurrentTurn = piece.Type == Type.PLAYER ? Type.KILLER : Type.PLAYER;
+	});
 }
 private void CheckFinish() {
 	// The killer is caught when both pieces share a spot, and the profile is saved at once.
@@ -237,6 +251,8 @@ private IEnumerator CoTriggerFeedbackDialog() {
 	MenuButton.interactable = false;
 	yield return new WaitForSeconds(0.5f);
 	yield return new WaitForSeconds(1f);
+	FeedbackDialog.anchoredPosition = Vector2.zero;
+	TextTypeWritter.SetStart();
 }
 public void ResetIsMiniGame() {
 	CSingleton<Toolbox>.Instance.IsMiniGame = false;

@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using MicroUI;
+using MiniGame;
+using Newtonsoft.Json;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class MiniGameTests
+{
+    // On the host's board (ring Node1-2-3-4, Node5 blocked off Node3; player on Node1, killer on
+    // Node3): the player moves next to the killer, blocks Node2, and corners it on Node3.
+    private static readonly string[] Chase =
+    {
+        "click Board/Node2", "wait 1.5", "click Blockage",
+        "click Board/Node1", "wait 1.5", "click Board/Node4", "wait 1.5", "click Board/Node3", "wait 4.5"
+    };
+
+    // The state the case details leave: the profile manager from the main screen, the chapter
+    // manager the chapter screen keeps, the chosen case; then its mini-game button's script.
+    private static MiniGameManager Open(int chapter, Action<PlayerProfile> edit)
+    {
+        HostFixture.NewWorld();
+        HostFixture.SaveProfile("Tester", edit);
+        Game.Start("05MainScreen");
+        HostFixture.Run("wait 1");
+        new GameObject("ChapterWrapper").AddComponent<CanvasGroup>();
+        new GameObject("LevelWrapper").AddComponent<CanvasGroup>();
+        new GameObject("ChapterManager").AddComponent<ChapterManager>();
+        Toolbox.Instance.SelectedChapter = chapter;
+        var details = new GameObject("CaseDetails");
+        details.SetActive(false);
+        details.AddComponent<CaseDetails>().PlayMiniGame();
+        HostFixture.Run("wait 2");
+        return Object.FindObjectOfType<MiniGameManager>();
+    }
+
+    private static void Complete(PlayerProfile profile, int chapter, int levels)
+    {
+        profile.ModeNormal[chapter - 1].Levels.Take(levels).ToList().ForEach(l => l.Completed = true);
+    }
+
+    private static Vector3 At(string node) => GameObject.Find("Board/" + node).transform.position;
+
+    [Fact]
+    public void TheCaseMiniGameChasesJailsAndOpensTheNextCase()
+    {
+        MiniGameManager game = Open(1, p => Complete(p, 1, 10));
+        Assert.Equal("09MiniGame", HostFixture.Loaded.Last());
+        Assert.Equal(At("Node1"), game.Player.transform.position);
+        Assert.Equal(At("Node3"), game.Killer.transform.position);
+
+        HostFixture.Run("click Board/Node2", "wait 1.5", "click RestartButton", "wait 1");
+        game = Object.FindObjectOfType<MiniGameManager>();
+        Assert.Equal("Node1", game.Player.CurrentNode.name);
+        Assert.Equal("Node3", game.Killer.CurrentNode.name);
+
+        HostFixture.Run("click Board/Node3", "click Board/Node2", "click Board/Node4");
+        Assert.NotEqual(At("Node1"), game.Player.transform.position);
+        Assert.NotEqual(At("Node2"), game.Player.transform.position);
+        HostFixture.Run("wait 1.5");
+        Assert.Equal(At("Node2"), game.Player.transform.position);
+        // Node2 (the player's) and Node5 (blocked) are closed to the killer.
+        Assert.Equal("Node4", game.Killer.CurrentNode.name);
+
+        HostFixture.Run(Chase.Skip(2).Take(5).ToArray());
+        Assert.True(GameObject.Find("Board/Node2").GetComponent<MiniGameNode>().Blocked);
+        Assert.Equal("x0", game.PlaceBlockButtonTextCount.text);
+        Assert.Equal("Node3", game.Killer.CurrentNode.name);
+        HostFixture.Run(Chase.Skip(7).ToArray());
+
+        Assert.True(MiniGameManager.KillerJailed);
+        Assert.NotNull(GameObject.Find("EffectJail(Clone)"));
+        Assert.Equal(Vector2.zero, game.FeedbackDialog.anchoredPosition);
+        Assert.Equal(Host.Build.Term("MiniGame/KillerJailed"), game.TextTypeWritter.GetComponent<UnityEngine.UI.Text>().text);
+        var saved = JsonConvert.DeserializeObject<List<PlayerProfile>>(SaveSystem.LoadFromDisk());
+        Assert.Equal(CaseStatus.OPEN, saved[0].ModeNormal[1].Status);
+
+        HostFixture.Run("click FeedbackDialog/BackButton", "wait 2");
+        Assert.Equal("07SelectChapter", HostFixture.Loaded.Last());
+    }
+
+    [Fact]
+    public void TheKillerFleesToItsFarthestOpenNeighbourOrStays()
+    {
+        MiniGameManager game = Open(1, null);
+        game.CurrentTurn = MiniGame.Type.KILLER;
+        HostFixture.Run("wait 1");
+        // Node2 is nearer the player on Node1; Node5 is farther but blocked.
+        Assert.Equal("Node4", game.Killer.CurrentNode.name);
+
+        GameObject.Find("Board/Node3").GetComponent<MiniGameNode>().Blocked = true;
+        game.CurrentTurn = MiniGame.Type.KILLER;
+        HostFixture.Run("wait 1");
+        // Its only other neighbour is the player's node: it stays and the turn comes back.
+        Assert.Equal("Node4", game.Killer.CurrentNode.name);
+        Assert.Equal(MiniGame.Type.PLAYER, game.CurrentTurn);
+    }
+
+    [Fact]
+    public void JailingTheKillerOfTheLastCaseLeadsToTheEnding()
+    {
+        Open(12, p => Complete(p, 12, 10));
+        HostFixture.Run(Chase);
+        Assert.True(Toolbox.Instance.GameEnding);
+        HostFixture.Run("click FeedbackDialog/BackButton", "wait 2");
+        Assert.Equal("10GameEnding", HostFixture.Loaded.Last());
+    }
+
+    [Theory]
+    [InlineData(9, CaseStatus.UNAVAILABE)]
+    [InlineData(10, CaseStatus.SOLVED)]
+    public void TheNextCaseOpensOnlyWhenEveryLevelIsDoneAndItIsLocked(int levelsDone, CaseStatus next)
+    {
+        Open(1, p => { Complete(p, 1, levelsDone); p.ModeNormal[1].Status = next; });
+        HostFixture.Run(Chase);
+        Assert.True(MiniGameManager.KillerJailed);
+        Assert.Equal(next, Toolbox.Instance.ChapterManager.GetPlayerChapter(2).Status);
+        Assert.False(Toolbox.Instance.GameEnding);
+    }
+}
