@@ -75,6 +75,32 @@ public class CaseDetails : MonoBehaviour {
         BackButton.alpha = 1f;
     }
 
+	/// <summary>
+	/// Fills the details of a case from its levels: the clue lines, each footprint and replay
+	/// button (a done level's footprint is Completed and its button interactable; the others take
+	/// DisabledFootPrintColor), then shows the play and back buttons.
+	/// </summary>
+	public void SetCase(int caseNumber)
+	{
+		UpdateTextComponent(caseNumber);
+		List<PlayerLevel> levels = _cm.GetLevelsFromCase(caseNumber);
+		for (int i = 0; i < FootPrintScripts.Length; i++)
+		{
+			bool done = levels[i].Completed;
+			FootPrintScripts[i].CaseNumber = caseNumber;
+			FootPrintScripts[i].GlobalLevel = levels[i].Level;
+			FootPrintScripts[i].DisplayLevel = _cm.GetDisplayLevelOfLevel(caseNumber, levels[i].Level);
+			FootPrintScripts[i].Completed = done;
+			FootPrintScripts[i].Reopen = done;
+			ReplayLevelButtonScripts[i].CaseNumber = caseNumber;
+			ReplayLevelButtonScripts[i].GlobalLevel = levels[i].Level;
+			ReplayLevelButtonScripts[i].SetInteractable(done);
+			FootPrints[i].color = done ? Color.white : (Color)DisabledFootPrintColor;
+		}
+		StartCoroutine("CoDisplayPlayButton");
+		StartCoroutine("CoDisplayBackButton");
+	}
+
     void SetDialogFeedback()
     {
         // The global level is zero-padded to three digits, so level 7 looks up the term

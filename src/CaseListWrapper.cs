@@ -115,6 +115,7 @@ public class CaseListWrapper : MonoBehaviour {
         CSingleton<Toolbox>.Instance.SelectedChapter = caseNumber;
         _caseDetailsWrapper.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
         _caseDetails.BackButton.interactable = true;
+        _caseDetails.SetCase(caseNumber);
         // The main-screen back button stays disabled while the details view is open, so only the
         // details back button acts.
         _backMainScreenButton.interactable = false;

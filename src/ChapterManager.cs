@@ -48,13 +48,6 @@ public class ChapterManager : MonoBehaviour
         SceneManager.sceneLoaded += OnLevelFinishedLoading;
     }
 
-    void Start()
-    {
-        // Start runs after Awake has already subscribed to scene loading. The list is refilled on
-        // every SelectCase load, so without this clear it would hold duplicate entries.
-        CaseLocaleInfoList.Clear();
-    }
-
     public void OpenChapter(int chapter)
     {
         _lcm.SetChapter(chapter);
@@ -170,8 +163,8 @@ public class ChapterManager : MonoBehaviour
 
         if (SceneManager.GetActiveScene().name == Scenes.SelectCase) {
             Reload();
-            // The list is cleared only in Start, so each later SelectCase load adds 12 more
-            // entries; GetLocaleInfoFromCase still returns the first match.
+            // The list is refilled on every SelectCase load, so it is cleared here first.
+            CaseLocaleInfoList.Clear();
             for (var i = 1; i <= TotalChapters; i++) {
                 string actualLevel = i.ToString();
                 CaseLocaleInfoList.Add(new ChapterInfo { Number = Int32.Parse(actualLevel), Name = "Chapter" });
