@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using MicroUI;
+using Newtonsoft.Json;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityEngine.UI.Extensions;
+using Xunit;
+
+public class ChapterTests
+{
+    // A saved profile with the first `done` levels of chapter 1 done (level n: 60 + n seconds, two
+    // stars), then main screen → Play → 07SelectChapter.
+    private static void OpenChapterScreen(int done, Action<PlayerProfile> edit = null, Action beforePlay = null)
+    {
+        HostFixture.NewWorld();
+        HostFixture.SaveProfile("Ada", p =>
+        {
+            for (int i = 0; i < done; i++)
+            {
+                PlayerLevel level = p.ModeNormal[0].Levels[i];
+                level.Completed = true;
+                level.Seconds = 61 + i;
+                level.Stars = 2;
+            }
+            p.ModeNormal[0].Levels[Math.Min(done, 9)].Locked = false;
+            edit?.Invoke(p);
+        });
+        Game.Start("05MainScreen");
+        HostFixture.Run("wait 1");
+        beforePlay?.Invoke();
+        HostFixture.Run("click PlayButton", "wait 2");
+        Assert.Equal("07SelectChapter", SceneManager.GetActiveScene().name);
+    }
+
+    private static PlayerProfile Saved()
+    {
+        return JsonConvert.DeserializeObject<List<PlayerProfile>>(SaveSystem.LoadFromDisk())[0];
+    }
+
+    private static bool Active(string path)
+    {
+        return GameObject.Find(path) != null;
+    }
+
+    [Fact]
+    public void ChaptersOpenByProfileAndAChapterShowsItsLevels()
+    {
+        OpenChapterScreen(2);
+        LevelChapter first = GameObject.Find("Chapter_1").GetComponent<LevelChapter>();
+        Assert.True(first.Opened);
+        Assert.False(GameObject.Find("Chapter_2").GetComponent<LevelChapter>().Opened);
+        Assert.True(first.GetComponentInChildren<AudioSource>().isPlaying);
+        Assert.True(Saved().ModeNormal[0].CurtainPlayed);
+
+        HostFixture.Run("wait 1", "click MainScreenBackButton", "wait 4", "click PlayButton", "wait 2");
+        Assert.False(GameObject.Find("Chapter_1").GetComponentInChildren<AudioSource>().isPlaying);
+
+        HostFixture.Run("click Chapter_1", "wait 1");
+        Assert.Equal(new[] { "Chapter: 1" }, Game.Show("HeaderText"));
+        Assert.Equal(new[] { "1 - 2" }, Game.Show("Level2/LevelDisplay"));
+        Assert.True(Active("Level2/Played/Star2") && !Active("Level2/Played/Star3"));
+        Assert.True(Active("Level3/Play") && !Active("Level3/Played") && !Active("Level3/Curtains/LeftCurtain"));
+        Assert.True(Active("Level4/Curtains/LeftCurtain") && !Active("Level4/Play"));
+        Assert.Equal(new[] { "" }, Game.Show("Level4/LevelDisplay"));
+        HostFixture.Run("hover Level2");
+        Assert.Equal(new[] { "Lighthouse", "Best time: 01:02", "1 - 2" }, Game.Show("Level2"));
+
+        HostFixture.Run("click ChapterBackButton", "wait 1");
+        Assert.Equal(new[] { "Select the chapter" }, Game.Show("HeaderText"));
+        Assert.False(GameObject.Find("LevelWrapper").GetComponent<CanvasGroup>().blocksRaycasts);
+        Assert.Equal(0, Toolbox.Instance.SelectedChapter);
+    }
+
+    [Fact]
+    public void CaseListSolvesReopensAndPlaysACase()
+    {
+        OpenChapterScreen(3);
+        Assert.Equal(new[] { "Case 1:\nChapter", "28%" }, Game.Show("Case001"));
+        Assert.False(GameObject.Find("Case002").GetComponent<Button>().interactable);
+
+        HostFixture.Run("rclick Case001");
+        Assert.Equal(CaseStatus.SOLVED, Saved().ModeNormal[0].Status);
+        HostFixture.Run("click Case001", "wait 1", "click ConfirmButton", "wait 1");
+        Assert.Equal(CaseStatus.OPEN, Saved().ModeNormal[0].Status);
+        Assert.Equal("28%", Game.Show("Case001")[1]);
+
+        HostFixture.Run("click Case001", "wait 1", "hover Foot2");
+        Assert.StartsWith("<color=#7A3B12>Victim: </color>The night watchman\n", Game.Show("Description")[0]);
+        Assert.Equal(new[] { "1:02" }, Game.Show("BestTimeTooltip"));
+        FootprintLevel[] feet = UnityEngine.Object.FindObjectOfType<CaseDetails>().FootPrintScripts;
+        Assert.True(feet[2].Completed && !feet[3].Completed && feet[3].GlobalLevel == 4);
+        HostFixture.Run("click Foot2");
+        Assert.Equal(new[] { "1 - 2" }, Game.Show("LevelSelectDisplay"));
+        HostFixture.Run("click PlayButton", "wait 2");
+        Assert.Equal(2, Toolbox.Instance.SelectedLevel);
+        Assert.Equal("06Loading", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void AfterAWonLevelWithFeedbackTheCaseOpensWithTheDialog()
+    {
+        OpenChapterScreen(1, null, () => Toolbox.Instance.LevelFeedback = new Toolbox.LevelFeedbackInfo { CaseNumber = 1, GlobalLevel = 1, Active = true });
+        HostFixture.Run("wait 3");
+        CaseDetails details = UnityEngine.Object.FindObjectOfType<CaseDetails>();
+        Assert.Equal(1, Toolbox.Instance.SelectedChapter);
+        Assert.Equal(Vector2.zero, details.FeedbackDialog.anchoredPosition);
+        Assert.StartsWith("Good work, detective.", Game.Show("FeedbackDialog")[0]);
+        Assert.False(details.PlayButton.gameObject.activeSelf);
+        Assert.False(Toolbox.Instance.LevelFeedback.Active);
+    }
+
+    [Fact]
+    public void DisplayAndNextLevelsFollowTheCaseLevels()
+    {
+        OpenChapterScreen(10, p =>
+        {
+            p.ModeNormal[2].Status = CaseStatus.OPEN;
+            p.ModeNormal[2].Levels[0].Completed = true;
+        });
+        ChapterManager manager = Toolbox.Instance.ChapterManager;
+        Assert.Equal(3, manager.GetDisplayLevelOfLevel(3, 23));
+        Assert.Equal(0, manager.GetDisplayLevelOfLevel(3, 5));
+        Assert.Equal(2, manager.GetNextDisplayLevelOfCase(3));
+        Assert.Equal(0, manager.GetNextDisplayLevelOfCase(1));
+        Assert.Equal(0, manager.GetNextLevelOfCase(1));
+
+        HostFixture.Run("click Case003", "wait 1", "click PlayButton", "wait 2");
+        Assert.Equal(22, Toolbox.Instance.SelectedLevel);
+        Assert.Equal("06Loading", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void TheCaseListFacesTheLastOpenCaseOrTheStoredPage()
+    {
+        var expected = new Dictionary<int, int> { { 2, 0 }, { 5, 4 }, { 11, 9 }, { 0, 9 } };
+        foreach (KeyValuePair<int, int> open in expected)
+        {
+            OpenChapterScreen(0, p => p.ModeNormal.ForEach(c => c.Status = c.Number == open.Key ? CaseStatus.OPEN : CaseStatus.SOLVED));
+            Assert.Equal(open.Value, UnityEngine.Object.FindObjectOfType<ScrollSnap>().CurrentPage);
+        }
+        OpenChapterScreen(0, null, () => Toolbox.Instance.CaseListCurrentPage = 6);
+        Assert.Equal(6, UnityEngine.Object.FindObjectOfType<ScrollSnap>().CurrentPage);
+    }
+
+    [Fact]
+    public void ClueLinesUnlockWithDoneLevels()
+    {
+        OpenChapterScreen(0);
+        List<PlayerLevel> levels = Toolbox.Instance.ChapterManager.GetLevelsFromCase(1);
+        foreach (int done in new[] { 1, 2, 5, 9, 10 })
+        {
+            levels.ForEach(l => l.Completed = l.Level <= done);
+            HostFixture.Run("click Case001");
+            int unknown = Game.Show("Description")[0].Split(" ?").Length - 1;
+            Assert.Equal(done < 2 ? 3 : done < 5 ? 2 : done < 10 ? 1 : 0, unknown);
+        }
+    }
+}
