@@ -38,6 +38,8 @@ namespace MicroUI
 
 		void ButtonAction()
 		{
+			_profilesAction.ConfirmDeleteButtonAction();
+			GetComponent<MicroUIWindow>().SetWindowState(false);
 		}
 	}
 }

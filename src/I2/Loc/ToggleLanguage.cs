@@ -23,6 +23,7 @@ namespace I2.Loc
 			{
 			    ind = (ind + 1) % allLanguages.Count;
 			}
+			LocalizationManager.CurrentLanguage = allLanguages[ind];
 
 			Invoke("test", 3);
 		}
