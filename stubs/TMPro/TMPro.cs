@@ -25,8 +25,8 @@ namespace TMPro
     {
     }
 
-    // Focused by ActivateInputField or selection; Return or keypad Enter while focused ends the edit.
-    public class TMP_InputField : Selectable
+    // Focused by ActivateInputField, selection or a click; Return or keypad Enter while focused ends the edit.
+    public class TMP_InputField : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class OnChangeEvent : UnityEvent<string>
@@ -74,6 +74,15 @@ namespace TMPro
             }
             isFocused = false;
             onEndEdit.Invoke(_text);
+        }
+
+        // A left click focuses it again after an edit ended while it stayed selected.
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button == PointerEventData.InputButton.Left)
+            {
+                ActivateInputField();
+            }
         }
 
         public override void OnSelect(BaseEventData eventData)
