@@ -91,13 +91,13 @@ public class MainScreenTests
         Game.Start("05MainScreen");
         HostFixture.Run("wait 1", "click GalleryButton", "wait 1", "hover Case1/Level2");
 
-        Assert.Equal("Case #1\nThe Red Hat", Text("GalleryWindow/Title"));
+        Assert.Equal("Case #1\nThe Harbour Watchman", Text("GalleryWindow/Title"));
         Assert.Equal(new[] { "1", "2", "empty" }, SpriteNames("Case1/Level1", "Case1/Level2", "Case1/Level3"));
-        Assert.Equal("Footprints in the mud", Text("Tooltip/Text"));
+        Assert.Equal("The light went out at midnight", Text("Tooltip/Text"));
         Assert.Equal(1f, GameObject.Find("GalleryWindow/Tooltip").GetComponent<CanvasGroup>().alpha);
 
         HostFixture.Run("click GalleryWindow/Next", "wait 0.5");
-        Assert.Equal("Case #2\nThe Silent Harbour", Text("GalleryWindow/Title"));
+        Assert.Equal("Case #2\nThe Silent Organ", Text("GalleryWindow/Title"));
         Assert.Equal(new[] { "11", "empty" }, SpriteNames("Case2/Level1", "Case2/Level2"));
     }
 
