@@ -22,7 +22,7 @@ namespace UnityEngine
 
         public static string persistentDataPath
         {
-            get { return _persistent ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "NonogramGame"); }
+            get { return _persistent ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "NonogramGame"); }
             set
             {
                 _persistent = value;
