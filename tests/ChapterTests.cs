@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using MicroUI;
 using Newtonsoft.Json;
@@ -10,30 +9,6 @@ using Xunit;
 
 public class ChapterTests
 {
-    // A saved profile with the first `done` levels of chapter 1 done (level n: 60 + n seconds, two
-    // stars), then main screen → Play → 07SelectChapter.
-    private static void OpenChapterScreen(int done, Action<PlayerProfile> edit = null, Action beforePlay = null)
-    {
-        HostFixture.NewWorld();
-        HostFixture.SaveProfile("Ada", p =>
-        {
-            for (int i = 0; i < done; i++)
-            {
-                PlayerLevel level = p.ModeNormal[0].Levels[i];
-                level.Completed = true;
-                level.Seconds = 61 + i;
-                level.Stars = 2;
-            }
-            p.ModeNormal[0].Levels[Math.Min(done, 9)].Locked = false;
-            edit?.Invoke(p);
-        });
-        Game.Start("05MainScreen");
-        HostFixture.Run("wait 1");
-        beforePlay?.Invoke();
-        HostFixture.Run("click PlayButton", "wait 2");
-        Assert.Equal("07SelectChapter", SceneManager.GetActiveScene().name);
-    }
-
     private static PlayerProfile Saved()
     {
         return JsonConvert.DeserializeObject<List<PlayerProfile>>(SaveSystem.LoadFromDisk())[0];
@@ -47,7 +22,7 @@ public class ChapterTests
     [Fact]
     public void ChaptersOpenByProfileAndAChapterShowsItsLevels()
     {
-        OpenChapterScreen(2);
+        HostFixture.OpenChapterScreen(2);
         LevelChapter first = GameObject.Find("Chapter_1").GetComponent<LevelChapter>();
         Assert.True(first.Opened);
         Assert.False(GameObject.Find("Chapter_2").GetComponent<LevelChapter>().Opened);
@@ -76,7 +51,7 @@ public class ChapterTests
     [Fact]
     public void CaseListSolvesReopensAndPlaysACase()
     {
-        OpenChapterScreen(3);
+        HostFixture.OpenChapterScreen(3);
         Assert.Equal(new[] { "Case 1:\nChapter", "28%" }, Game.Show("Case001"));
         Assert.False(GameObject.Find("Case002").GetComponent<Button>().interactable);
 
@@ -101,7 +76,7 @@ public class ChapterTests
     [Fact]
     public void AfterAWonLevelWithFeedbackTheCaseOpensWithTheDialog()
     {
-        OpenChapterScreen(1, null, () => Toolbox.Instance.LevelFeedback = new Toolbox.LevelFeedbackInfo { CaseNumber = 1, GlobalLevel = 1, Active = true });
+        HostFixture.OpenChapterScreen(1, null, () => Toolbox.Instance.LevelFeedback = new Toolbox.LevelFeedbackInfo { CaseNumber = 1, GlobalLevel = 1, Active = true });
         HostFixture.Run("wait 3");
         CaseDetails details = UnityEngine.Object.FindObjectOfType<CaseDetails>();
         Assert.Equal(1, Toolbox.Instance.SelectedChapter);
@@ -114,7 +89,7 @@ public class ChapterTests
     [Fact]
     public void DisplayAndNextLevelsFollowTheCaseLevels()
     {
-        OpenChapterScreen(10, p =>
+        HostFixture.OpenChapterScreen(10, p =>
         {
             p.ModeNormal[2].Status = CaseStatus.OPEN;
             p.ModeNormal[2].Levels[0].Completed = true;
@@ -137,17 +112,17 @@ public class ChapterTests
         var expected = new Dictionary<int, int> { { 2, 0 }, { 5, 4 }, { 11, 9 }, { 0, 9 } };
         foreach (KeyValuePair<int, int> open in expected)
         {
-            OpenChapterScreen(0, p => p.ModeNormal.ForEach(c => c.Status = c.Number == open.Key ? CaseStatus.OPEN : CaseStatus.SOLVED));
+            HostFixture.OpenChapterScreen(0, p => p.ModeNormal.ForEach(c => c.Status = c.Number == open.Key ? CaseStatus.OPEN : CaseStatus.SOLVED));
             Assert.Equal(open.Value, UnityEngine.Object.FindObjectOfType<ScrollSnap>().CurrentPage);
         }
-        OpenChapterScreen(0, null, () => Toolbox.Instance.CaseListCurrentPage = 6);
+        HostFixture.OpenChapterScreen(0, null, () => Toolbox.Instance.CaseListCurrentPage = 6);
         Assert.Equal(6, UnityEngine.Object.FindObjectOfType<ScrollSnap>().CurrentPage);
     }
 
     [Fact]
     public void ClueLinesUnlockWithDoneLevels()
     {
-        OpenChapterScreen(0);
+        HostFixture.OpenChapterScreen(0);
         List<PlayerLevel> levels = Toolbox.Instance.ChapterManager.GetLevelsFromCase(1);
         foreach (int done in new[] { 1, 2, 5, 9, 10 })
         {

@@ -1,4 +1,5 @@
 using I2.Loc;
+using MicroUI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -7,22 +8,12 @@ using Xunit;
 
 public class CutSceneTests
 {
-    // The chapter screen's manager as that scene keeps it: it finds its two canvas groups.
-    private static ChapterManager NewChapterManager()
+    // A profile with chapter 1's first `done` levels done, then the chapter screen as a new user
+    // reaches it; the chapter's level slot is clicked once the screen has faded in.
+    private static void PlayFromChapterScreen(int done, string chapter, System.Action<PlayerProfile> edit = null)
     {
-        new GameObject("ChapterWrapper").AddComponent<CanvasGroup>();
-        new GameObject("LevelWrapper").AddComponent<CanvasGroup>();
-        return new GameObject("ChapterManager").AddComponent<ChapterManager>();
-    }
-
-    // A new user's main screen, then the chapter screen's manager.
-    private static ChapterManager StartAtChapterScreen()
-    {
-        HostFixture.NewWorld();
-        HostFixture.SaveProfile("Tester");
-        Game.Start(Scenes.MainScreen);
-        HostFixture.Run("wait 2.5");
-        return NewChapterManager();
+        HostFixture.OpenChapterScreen(done, edit);
+        HostFixture.Run("click " + chapter, "wait 0.5", "click Level1", "wait 1.1");
     }
 
     private static string Active => SceneManager.GetActiveScene().name;
@@ -30,8 +21,8 @@ public class CutSceneTests
     [Fact]
     public void LevelOnePlaysTheIntroStoryThenLoadsTheBoard()
     {
-        StartAtChapterScreen().PlaySelectedLevel(1);
-        HostFixture.Run("wait 1.5");
+        PlayFromChapterScreen(0, "Chapter_1");
+        HostFixture.Run("wait 0.4");
         Assert.Equal(Scenes.CutScene, Active);
         Assert.True(Toolbox.Instance.ProfileManager.GetActivePlayerProfile().IntroPlayed);
         CanvasGroup story = GameObject.Find("Story").GetComponent<CanvasGroup>();
@@ -56,9 +47,11 @@ public class CutSceneTests
     [Fact]
     public void LevelsOfTheConfigPlayTheirPaperAndOthersGoStraightToTheBoard()
     {
-        ChapterManager chapters = StartAtChapterScreen();
-        chapters.PlaySelectedLevel(11);
-        HostFixture.Run("wait 1.1");
+        PlayFromChapterScreen(10, "Chapter_2", p =>
+        {
+            p.ModeNormal[1].Status = CaseStatus.OPEN;
+            p.ModeNormal[1].Levels[0].Locked = false;
+        });
         Assert.Equal(Scenes.LeveCutScene, Active);
         BookPro book = Object.FindObjectOfType<BookPro>();
         AudioSource voice = GameObject.Find("LevelCutScene").GetComponent<AudioSource>();
@@ -72,9 +65,9 @@ public class CutSceneTests
         Assert.Equal(Scenes.BoardLoading, Active);
 
         HostFixture.Run("wait 1");
-        chapters.PlaySelectedLevel(71);
+        Toolbox.Instance.ChapterManager.PlaySelectedLevel(71);
         HostFixture.Run("wait 1.1");
-        Assert.Equal(new[] { Scenes.LeveCutScene, Scenes.BoardLoading, Scenes.BoardLoading }, HostFixture.Loaded.GetRange(1, 3));
+        Assert.Equal(new[] { Scenes.LeveCutScene, Scenes.BoardLoading, Scenes.BoardLoading }, HostFixture.Loaded.GetRange(2, 3));
     }
 
     [Fact]

@@ -6,6 +6,7 @@ using MicroUI;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Xunit;
 
 /// <summary>
 /// A fresh world for one test: its own StreamingAssets copy and data folder, the host's scenes
@@ -52,6 +53,32 @@ public static class HostFixture
         edit?.Invoke(profile);
         SaveSystem.SaveToDisk(JsonConvert.SerializeObject(new List<PlayerProfile> { profile }));
         return profile;
+    }
+
+    /// <summary>
+    /// A saved profile with the first `done` levels of chapter 1 done (level n: 60 + n seconds, two
+    /// stars), then main screen → Play → 07SelectChapter, as a new user comes to it.
+    /// </summary>
+    public static void OpenChapterScreen(int done, Action<PlayerProfile> edit = null, Action beforePlay = null)
+    {
+        NewWorld();
+        SaveProfile("Ada", p =>
+        {
+            for (int i = 0; i < done; i++)
+            {
+                PlayerLevel level = p.ModeNormal[0].Levels[i];
+                level.Completed = true;
+                level.Seconds = 61 + i;
+                level.Stars = 2;
+            }
+            p.ModeNormal[0].Levels[Math.Min(done, 9)].Locked = false;
+            edit?.Invoke(p);
+        });
+        Game.Start("05MainScreen");
+        Run("wait 1");
+        beforePlay?.Invoke();
+        Run("click PlayButton", "wait 2");
+        Assert.Equal("07SelectChapter", SceneManager.GetActiveScene().name);
     }
 
     private static void Record(Scene scene, LoadSceneMode mode)

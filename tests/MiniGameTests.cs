@@ -18,28 +18,13 @@ public class MiniGameTests
         "click Board/Node1", "wait 1.5", "click Board/Node4", "wait 1.5", "click Board/Node3", "wait 4.5"
     };
 
-    // The state the case details leave: the profile manager from the main screen, the chapter
-    // manager the chapter screen keeps, the chosen case; then its mini-game button's script.
-    private static MiniGameManager Open(int chapter, Action<PlayerProfile> edit)
+    // A profile with chapter 1's first `done` levels done, the chapter screen, the case opened
+    // in the case list, then the case details' mini-game button.
+    private static MiniGameManager Open(int chapter, int done, Action<PlayerProfile> edit = null)
     {
-        HostFixture.NewWorld();
-        HostFixture.SaveProfile("Tester", edit);
-        Game.Start("05MainScreen");
-        HostFixture.Run("wait 1");
-        new GameObject("ChapterWrapper").AddComponent<CanvasGroup>();
-        new GameObject("LevelWrapper").AddComponent<CanvasGroup>();
-        new GameObject("ChapterManager").AddComponent<ChapterManager>();
-        Toolbox.Instance.SelectedChapter = chapter;
-        var details = new GameObject("CaseDetails");
-        details.SetActive(false);
-        details.AddComponent<CaseDetails>().PlayMiniGame();
-        HostFixture.Run("wait 2");
+        HostFixture.OpenChapterScreen(done, edit);
+        HostFixture.Run("click Case" + chapter.ToString("000"), "wait 1", "click MiniGameButton", "wait 2");
         return Object.FindObjectOfType<MiniGameManager>();
-    }
-
-    private static void Complete(PlayerProfile profile, int chapter, int levels)
-    {
-        profile.ModeNormal[chapter - 1].Levels.Take(levels).ToList().ForEach(l => l.Completed = true);
     }
 
     private static Vector3 At(string node) => GameObject.Find("Board/" + node).transform.position;
@@ -47,7 +32,7 @@ public class MiniGameTests
     [Fact]
     public void TheCaseMiniGameChasesJailsAndOpensTheNextCase()
     {
-        MiniGameManager game = Open(1, p => Complete(p, 1, 10));
+        MiniGameManager game = Open(1, 10);
         Assert.Equal("09MiniGame", HostFixture.Loaded.Last());
         Assert.Equal(At("Node1"), game.Player.transform.position);
         Assert.Equal(At("Node3"), game.Killer.transform.position);
@@ -85,7 +70,7 @@ public class MiniGameTests
     [Fact]
     public void TheKillerFleesToItsFarthestOpenNeighbourOrStays()
     {
-        MiniGameManager game = Open(1, null);
+        MiniGameManager game = Open(1, 0);
         game.CurrentTurn = MiniGame.Type.KILLER;
         HostFixture.Run("wait 1");
         // Node2 is nearer the player on Node1; Node5 is farther but blocked.
@@ -102,7 +87,11 @@ public class MiniGameTests
     [Fact]
     public void JailingTheKillerOfTheLastCaseLeadsToTheEnding()
     {
-        Open(12, p => Complete(p, 12, 10));
+        Open(12, 0, p =>
+        {
+            p.ModeNormal[11].Status = CaseStatus.OPEN;
+            p.ModeNormal[11].Levels.ForEach(l => l.Completed = true);
+        });
         HostFixture.Run(Chase);
         Assert.True(Toolbox.Instance.GameEnding);
         HostFixture.Run("click FeedbackDialog/BackButton", "wait 2");
@@ -114,7 +103,7 @@ public class MiniGameTests
     [InlineData(10, CaseStatus.SOLVED)]
     public void TheNextCaseOpensOnlyWhenEveryLevelIsDoneAndItIsLocked(int levelsDone, CaseStatus next)
     {
-        Open(1, p => { Complete(p, 1, levelsDone); p.ModeNormal[1].Status = next; });
+        Open(1, levelsDone, p => p.ModeNormal[1].Status = next);
         HostFixture.Run(Chase);
         Assert.True(MiniGameManager.KillerJailed);
         Assert.Equal(next, Toolbox.Instance.ChapterManager.GetPlayerChapter(2).Status);
