@@ -1276,6 +1276,7 @@ public class GameManager : MonoBehaviour
 
         MasterAudio.PlaySound("win");
         SetLevelCompleted(Toolbox.Instance.SelectedChapter, Toolbox.Instance.SelectedLevel, SecondsTotal);
+        Toolbox.Instance.LevelFeedback = new Toolbox.LevelFeedbackInfo { CaseNumber = Toolbox.Instance.SelectedChapter, GlobalLevel = Toolbox.Instance.SelectedLevel, Active = true };
 
         StartCoroutine("StartWinSequence");
     }
