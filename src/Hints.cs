@@ -47,7 +47,7 @@ public class Hints : MonoBehaviour {
 
     public void TileDiscovered() {
         // Each found tile adds 0.2, so five discoveries earn one hint.
-        this.Item.FillAmount += (.04f * 5);
+        this.Item.FillAmount += .2f;
         if (this.Item.FillAmount >= 1) {
             this.Item.FillAmount = 0;
             this.HintFilled();

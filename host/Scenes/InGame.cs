@@ -216,7 +216,8 @@ namespace Host
             Build.NewText("Title", wrapper.PopUp, Build.Term("Interface/GameOver"), 0, 100, 500);
             wrapper.Button = Build.NewButton("RetryButton", wrapper.PopUp, "button_red", Build.Term("Interface/Restart"), gm.RestartLevel, 0, -100);
             wrapper.Button.interactable = false;
-            wrapper.CanvasGroupButton = Hidden(wrapper.Button.gameObject);
+            wrapper.CanvasGroupButton = wrapper.Button.gameObject.AddComponent<CanvasGroup>();
+            wrapper.CanvasGroupButton.alpha = 0f;
         }
 
         // A window's group: clear, and neither clickable nor in the way until its script shows it.
