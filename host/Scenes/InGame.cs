@@ -1,4 +1,5 @@
 // Builders of 06Loading and 08InGame: the loading screen and the level with its boards, tools and windows.
+using System.Reflection;
 using PathologicalGames;
 using TMPro;
 using UnityEngine;
@@ -239,27 +240,18 @@ namespace Host
             {
                 table.BoardColors[i] = new Color32((byte)(40 + i * 13), (byte)(250 - i * 11), (byte)(i * 17 % 256), 255);
             }
-            table.BoardTiles_1 = Sprites("tiles1_", PaletteSize);
-            table.BoardTiles_2 = Sprites("tiles2_", PaletteSize);
-            table.BoardTiles_3 = Sprites("tiles3_", PaletteSize);
-            table.BoardTiles_4 = Sprites("tiles4_", PaletteSize);
-            table.BoardTiles_5 = Sprites("tiles5_", PaletteSize);
-            table.BoardTiles_6 = Sprites("tiles6_", PaletteSize);
-            table.BoardTiles_7 = Sprites("tiles7_", PaletteSize);
-            table.BoardTiles_8 = Sprites("tiles8_", PaletteSize);
-            table.BoardTiles_9 = Sprites("tiles9_", PaletteSize);
-            table.BoardTiles_10 = Sprites("tiles10_", PaletteSize);
-            table.BoardTiles_11 = Sprites("tiles11_", PaletteSize);
-            table.BoardTiles_12 = Sprites("tiles12_", PaletteSize);
-            table.BoardTilesMistake_1 = Build.NewSprite("mistake_1");
-            table.BoardTilesMistake_2 = Build.NewSprite("mistake_2");
-            table.BoardTilesMistake_3 = Build.NewSprite("mistake_3");
-            table.BoardTilesBlock_1 = Build.NewSprite("block_1");
-            table.BoardTilesBlock_2 = Build.NewSprite("block_2");
-            table.BoardTilesBlock_3 = Build.NewSprite("block_3");
-            table.BoardTilesBackground_1 = Build.NewSprite("tile_background_1");
-            table.BoardTilesBackground_2 = Build.NewSprite("tile_background_2");
-            table.BoardTilesBackground_3 = Build.NewSprite("tile_background_3");
+            // Each set BoardTiles_N gets one sprite a colour; the mistake, block and background fields one sprite each.
+            foreach (FieldInfo field in typeof(BoardColorsScriptableObject).GetFields())
+            {
+                if (field.FieldType == typeof(Sprite[]))
+                {
+                    field.SetValue(table, Sprites(field.Name + "_", PaletteSize));
+                }
+                else if (field.FieldType == typeof(Sprite))
+                {
+                    field.SetValue(table, Build.NewSprite(field.Name));
+                }
+            }
             return table;
         }
 
