@@ -176,6 +176,8 @@ namespace Host
             tools.BombFillImage = Build.NewImage("BombFill", tools.BombButton.transform, "bomb_fill", 0, 0, 100, 100);
             tools.WandFilling = Build.NewImage("WandFilling", tools.WandButton.transform, "wand_filling").gameObject;
             tools.WandFilled = Build.NewImage("WandFilled", tools.WandButton.transform, "wand_filled").gameObject;
+            // The charged wand's shine turns.
+            tools.WandFilled.AddComponent<CFX2_AutoRotate>();
             tools.BombHUDImage = tools.BombButton.GetComponent<Image>();
             tools.BombHUDSprite = tools.BombHUDImage.sprite;
             tools.BombHUDSpriteFull = Build.NewSprite("bomb_full");
@@ -344,6 +346,8 @@ namespace Host
             sparks.AddComponent<ParticleSystem>();
             sparks.AddComponent<CFX_ShurikenThreadFix>();
             sparks.AddComponent<CFX_AutoDestructShuriken>();
+            // They burst out in a random direction as the carrier flies.
+            sparks.AddComponent<CFX3_Demo_Translate>();
             return go;
         }
 
