@@ -87,6 +87,7 @@ namespace Host
             aspect.SideBarUI = ui.Find("SideBar").GetComponent<RectTransform>();
             MakeLevelComplete(gm);
             MakeGameOver(gm);
+            InGameMenus.Make(gm, loader);
             Transform loading = Build.NewCanvas("CanvasLoading");
             loading.gameObject.AddComponent<CanvasGroup>();
             Build.NewText("LoadingText", loading, Build.Term("Interface/Loading"));

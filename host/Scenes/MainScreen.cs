@@ -204,7 +204,7 @@ namespace Host
         }
 
         // A closed MicroUIWindow; a modal one makes its BlockPanel backdrop when it wakes.
-        private static MicroUIWindow NewWindow(string name, Transform parent, bool modal, float w, float h)
+        internal static MicroUIWindow NewWindow(string name, Transform parent, bool modal, float w, float h)
         {
             MicroUIWindow window = Build.NewImage(name, parent, "window", 0, 0, w, h).gameObject.AddComponent<MicroUIWindow>();
             window.ModalWindow = modal;
@@ -219,7 +219,7 @@ namespace Host
         }
 
         // A persistent call with a fixed argument, as a scene file wires one on a button.
-        private sealed class Call<T>
+        internal sealed class Call<T>
         {
             private readonly UnityAction<T> _target;
             private readonly T _value;
