@@ -67,7 +67,7 @@ public class CutSceneTests
         HostFixture.Run("wait 1");
         Toolbox.Instance.ChapterManager.PlaySelectedLevel(71);
         HostFixture.Run("wait 1.1");
-        Assert.Equal(new[] { Scenes.LeveCutScene, Scenes.BoardLoading, Scenes.BoardLoading }, HostFixture.Loaded.GetRange(2, 3));
+        Assert.Equal(new[] { Scenes.LeveCutScene, Scenes.BoardLoading, Scenes.InGame, Scenes.BoardLoading }, HostFixture.Loaded.GetRange(2, 4));
     }
 
     [Fact]
