@@ -119,12 +119,15 @@ public class InGameMenuTests
     }
 
     [Fact]
-    public void EscapeIsIgnoredWhileAPopUpIsOpenOrTheLevelHasEnded()
+    public void EscapeIsIgnoredWhileAPopUpIsOpenOrTheLevelHasEndedAndATileSetChangesTheTiles()
     {
         PlayLevel(1, true);
         HostFixture.Run("key Escape", "wait 0.5", "click EscMenuWindow/Options", "wait 0.5", "key Escape", "wait 0.5");
         Assert.True(Window("EscMenuWindow").Opened);
         Assert.True(Window("OptionsWindow").Opened);
+        // A block set chosen in the level changes the tiles at once.
+        HostFixture.Run("click OptionsWindow/Block2", "wait 0.1");
+        Assert.Equal("BoardTilesBackground_2", GameObject.Find("Board1/Tiles/Tile_1x1/bg").GetComponent<UnityEngine.UI.Image>().sprite.name);
         HostFixture.Run("click OptionsWindow/Close", "wait 0.5", "click EscMenuWindow/MainMenu", "wait 0.5", "key Escape", "wait 0.5");
         Assert.True(Window("EscMenuWindow").Opened);
         HostFixture.Run("click MainMenuConfirm/No", "wait 0.5", "key Escape", "wait 0.5");
