@@ -14,6 +14,7 @@ namespace Host
 
         // The prefabs LevelLoader, BoardSwitcherButton and the pool instantiate, made once.
         private static BoardColorsScriptableObject _palette;
+        internal static BoardColorsScriptableObject Palette => _palette;
         private static GameObject _board, _boardDiscovered, _indicatorH, _indicatorV, _cross, _tile, _boardColor, _token, _tokenParticles;
 
         public static void Register()

@@ -127,23 +127,8 @@ namespace Host
             Build.NewButton("Apply", parent, "button_green", null, options.Apply, -150, -330);
             Opener("Close", parent, window, false, 150, -330);
 
-            var colors = ScriptableObject.CreateInstance<BoardColorsScriptableObject>();
-            for (int set = 1; set <= 12; set++)
-            {
-                var tiles = new Sprite[15];
-                for (int i = 0; i < tiles.Length; i++)
-                {
-                    tiles[i] = Build.NewSprite("tile" + set + "_" + i);
-                }
-                typeof(BoardColorsScriptableObject).GetField("BoardTiles_" + set).SetValue(colors, tiles);
-            }
-            foreach (string kind in new[] { "Mistake", "Block", "Background" })
-            {
-                for (int set = 1; set <= 3; set++)
-                {
-                    typeof(BoardColorsScriptableObject).GetField("BoardTiles" + kind + "_" + set).SetValue(colors, Build.NewSprite(kind.ToLower() + set));
-                }
-            }
+            // The same board palette and tile sets as the level's.
+            BoardColorsScriptableObject colors = InGameScenes.Palette;
             Sprite frame = Build.NewSprite("tile_frame");
             Sprite frameSelected = Build.NewSprite("tile_frame_selected");
             for (int i = 0; i < 15; i++)
