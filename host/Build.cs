@@ -2,7 +2,9 @@
 using I2.Loc;
 using TMPro;
 using UnityEngine;
+using MicroUI;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Host
@@ -87,6 +89,68 @@ namespace Host
                 button.onClick.AddListener(onClick);
             }
             return button;
+        }
+
+        // A legacy UI Text (UnityEngine.UI.Text), for the scripts that read one.
+        public static Text NewLegacyText(string name, Transform parent, float x = 0, float y = 0, float w = 300, float h = 50)
+        {
+            return NewUi(name, parent, x, y, w, h).AddComponent<Text>();
+        }
+
+        // A closed MicroUIWindow; a modal one makes its BlockPanel backdrop when it wakes.
+        public static MicroUIWindow NewWindow(string name, Transform parent, bool modal, float w, float h)
+        {
+            MicroUIWindow window = NewUi(name, parent, 0, 0, w, h).AddComponent<MicroUIWindow>();
+            window.ModalWindow = modal;
+            window.ModalBackgroundColor = new Color(0, 0, 0, 0.6f);
+            return window;
+        }
+
+        // An EventTrigger entry (pointer enter, exit…) calling a method, with or without the event data, as a scene file can.
+        public static void On(EventTrigger trigger, EventTriggerType type, UnityAction call)
+        {
+            On(trigger, type, new Drop<BaseEventData>(call).Invoke);
+        }
+
+        public static void On(EventTrigger trigger, EventTriggerType type, UnityAction<BaseEventData> call)
+        {
+            var entry = new EventTrigger.Entry { eventID = type };
+            entry.callback.AddListener(call);
+            trigger.triggers.Add(entry);
+        }
+
+        // A persistent call with a fixed argument, as a scene file wires one on a button.
+        public sealed class Call<T>
+        {
+            private readonly UnityAction<T> _target;
+            private readonly T _value;
+
+            public Call(UnityAction<T> target, T value)
+            {
+                _target = target;
+                _value = value;
+            }
+
+            public void Invoke()
+            {
+                _target(_value);
+            }
+        }
+
+        // A persistent call without the event's argument (a scrollbar or trigger calling a method that takes none).
+        public sealed class Drop<T>
+        {
+            private readonly UnityAction _target;
+
+            public Drop(UnityAction target)
+            {
+                _target = target;
+            }
+
+            public void Invoke(T value)
+            {
+                _target();
+            }
         }
 
         // A term of I2Languages.csv in the current language, as a Localize component would show it.

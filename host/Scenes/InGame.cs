@@ -13,15 +13,14 @@ namespace Host
         private const int PaletteSize = 15;
 
         // The prefabs LevelLoader, BoardSwitcherButton and the pool instantiate, made once.
-        private static BoardColorsScriptableObject _palette;
-        internal static BoardColorsScriptableObject Palette => _palette;
+        internal static BoardColorsScriptableObject Palette { get; private set; }
         private static GameObject _board, _boardDiscovered, _indicatorH, _indicatorV, _cross, _tile, _boardColor, _token, _tokenParticles;
 
         public static void Register()
         {
             EngineHost.RegisterScene(Scenes.BoardLoading, Loading);
             EngineHost.RegisterScene(Scenes.InGame, Make);
-            _palette = MakePalette();
+            Palette = MakePalette();
             _board = MakeBoard("Board", false);
             _boardDiscovered = MakeBoard("BoardDiscovered", true);
             _cross = Build.NewPrefab("Cross");
@@ -45,7 +44,6 @@ namespace Host
             camera.AddComponent<AudioListener>();
             Build.NewObject("SceneManagerBypass").AddComponent<SceneManagerBypass>().NextScene = Scenes.InGame;
             Transform canvas = Build.NewCanvas("Canvas");
-            Build.NewText("LoadingText", canvas, Build.Term("Interface/Loading"), 0, 60);
             Build.NewImage("LoadingBar", canvas, "loading_bar", 0, 0, 600, 40).gameObject.AddComponent<FakeLoading>();
         }
 
@@ -92,7 +90,6 @@ namespace Host
             InGameMenus.Make(gm, loader);
             Transform loading = Build.NewCanvas("CanvasLoading");
             loading.gameObject.AddComponent<CanvasGroup>();
-            Build.NewText("LoadingText", loading, Build.Term("Interface/Loading"));
             GameObject sound = Build.NewObject("ExtraSound");
             sound.AddComponent<AudioSource>();
             sound.AddComponent<ExtraSound>();
@@ -105,7 +102,7 @@ namespace Host
         private static LevelLoader MakeLevelLoader()
         {
             LevelLoader loader = Build.NewObject("LevelLoader").AddComponent<LevelLoader>();
-            loader.BoardColorsTable = _palette;
+            loader.BoardColorsTable = Palette;
             loader.BoardPrefab = _board.GetComponent<RectTransform>();
             loader.BoardDiscoveredPrefab = _boardDiscovered.GetComponent<RectTransform>();
             loader.IndicatorPrefabHorizontal = _indicatorH.GetComponent<RectTransform>();
@@ -126,7 +123,6 @@ namespace Host
             Transform bar = Build.NewUi("SideBar", ui, 700, 0, 400, 1000).transform;
             gm.UiTimerText = Build.NewText("Timer", bar, "0:00", 0, 450);
             Build.NewText("LevelDisplay", bar, "", 0, 390).gameObject.AddComponent<LevelDisplay>();
-            Build.NewImage("SmallStar1", bar, "star", -60, 330, 40, 40);
             gm.SmallStar2 = Build.NewImage("SmallStar2", bar, "star", 0, 330, 40, 40).gameObject;
             gm.SmallStar3 = Build.NewImage("SmallStar3", bar, "star", 60, 330, 40, 40).gameObject;
 
@@ -146,7 +142,7 @@ namespace Host
             hints.Item = Build.NewImage("HintMeter", hints.transform, "hint_meter", -100, 0, 80, 80).gameObject.AddComponent<HintItem>();
             hints.Item.FillMaterial = new Material();
             hints.Item.SecondsToFill = 30;
-            hints.Button = Build.NewButton("HintButton", hints.transform, "button_hint", Build.Term("Interface/Hint"), hints.Item.UseHint, 60, 0, 160, 80);
+            hints.Button = Build.NewButton("HintButton", hints.transform, "button_hint", null, hints.Item.UseHint, 60, 0, 160, 80);
             hints.SparkStartingPoint = hints.Button.transform;
             gm.Hints = hints;
 
@@ -164,8 +160,8 @@ namespace Host
             viewer.EyeCloseCanvasGroup = Build.NewImage("EyeClose", eye.transform, "eye_closed", 0, 0, 80, 80).gameObject.AddComponent<CanvasGroup>();
             viewer.EyeCloseCanvasGroup.alpha = 0f;
             EventTrigger trigger = eye.AddComponent<EventTrigger>();
-            On(trigger, EventTriggerType.PointerEnter, viewer.MouseEnter);
-            On(trigger, EventTriggerType.PointerExit, viewer.MouseExit);
+            Build.On(trigger, EventTriggerType.PointerEnter, viewer.MouseEnter);
+            Build.On(trigger, EventTriggerType.PointerExit, viewer.MouseExit);
             return ui;
         }
 
@@ -204,10 +200,9 @@ namespace Host
             summary.Star3 = Build.NewImage("Star3", summary.transform, "star", 120, 200, 80, 80).gameObject;
             summary.Thumb = Build.NewImage("Thumb", summary.transform, "thumb", 0, 0, 300, 225);
             summary.Name = Build.NewText("Name", summary.transform, "", 0, -160, 600);
-            Build.NewText("Title", summary.transform, Build.Term("Interface/LevelCompleted"), 0, 280, 600);
             wrapper.ButtonCanvas = Build.NewUi("Buttons", canvas, 0, -350, 800, 100).AddComponent<CanvasGroup>();
-            wrapper.ProceedButton = Build.NewButton("BackButton", wrapper.ButtonCanvas.transform, "button_green", Build.Term("Interface/Back"), gm.BackToCaseSelection, -150, 0);
-            Build.NewButton("RestartButton", wrapper.ButtonCanvas.transform, "button_red", Build.Term("Interface/Restart"), gm.RestartLevel, 150, 0);
+            wrapper.ProceedButton = Build.NewButton("BackButton", wrapper.ButtonCanvas.transform, "button_green", null, gm.BackToCaseSelection, -150, 0);
+            Build.NewButton("RestartButton", wrapper.ButtonCanvas.transform, "button_red", null, gm.RestartLevel, 150, 0);
         }
 
         private static void MakeGameOver(GameManager gm)
@@ -218,8 +213,7 @@ namespace Host
             wrapper.CanvasGroup = gm.CanvasGroupGameOver = Hidden(canvas.gameObject);
             wrapper.PopUp = Build.NewImage("PopUp", canvas, "popup_game_over", 0, 0, 600, 400).GetComponent<RectTransform>();
             wrapper.PopUp.localScale = Vector3.zero;
-            Build.NewText("Title", wrapper.PopUp, Build.Term("Interface/GameOver"), 0, 100, 500);
-            wrapper.Button = Build.NewButton("RetryButton", wrapper.PopUp, "button_red", Build.Term("Interface/Restart"), gm.RestartLevel, 0, -100);
+            wrapper.Button = Build.NewButton("RetryButton", wrapper.PopUp, "button_red", null, gm.RestartLevel, 0, -100);
             wrapper.Button.interactable = false;
             wrapper.CanvasGroupButton = wrapper.Button.gameObject.AddComponent<CanvasGroup>();
             wrapper.CanvasGroupButton.alpha = 0f;
@@ -310,7 +304,7 @@ namespace Host
             go.AddComponent<Image>();
             go.AddComponent<BoxCollider2D>();
             Tile tile = go.AddComponent<Tile>();
-            tile.BoardColorsTable = _palette;
+            tile.BoardColorsTable = Palette;
             Build.NewImage("bg", go.transform, "tile_background_1", 16, -16, 32, 32);
             tile.Sprite = Build.NewImage("sprite", go.transform, "tiles1_0", 16, -16, 32, 32);
             tile.SpriteAction = Build.NewImage("action", go.transform, "tile_background_1", 16, -16, 32, 32);
@@ -351,13 +345,6 @@ namespace Host
             // They burst out in a random direction as the carrier flies.
             sparks.AddComponent<CFX3_Demo_Translate>();
             return go;
-        }
-
-        private static void On(EventTrigger trigger, EventTriggerType type, UnityEngine.Events.UnityAction call)
-        {
-            var entry = new EventTrigger.Entry { eventID = type };
-            entry.callback.AddListener(data => call());
-            trigger.triggers.Add(entry);
         }
     }
 }

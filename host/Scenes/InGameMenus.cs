@@ -34,7 +34,7 @@ namespace Host
             GameObject stars = Build.NewUi("TutorialStars", first, 500, 300, 400, 200);
             stars.AddComponent<CanvasGroup>().alpha = 0f;
 
-            MicroUIWindow window = MainScreenScene.NewWindow("GameModeWindow", canvas, true, 700, 400);
+            MicroUIWindow window = Build.NewWindow("GameModeWindow", canvas, true, 700, 400);
             GameModeSwitcher switcher = window.gameObject.AddComponent<GameModeSwitcher>();
             switcher.CanvasInGameUI = gm.CanvasInGameUI;
             switcher.CanvasTutorial = tutorial.AddComponent<CanvasGroup>();
@@ -51,7 +51,7 @@ namespace Host
         // The pause window (Escape) and the pop-ups whose open state it records.
         private static void MakeEscMenu(Transform canvas)
         {
-            MicroUIWindow window = MainScreenScene.NewWindow("EscMenuWindow", canvas, true, 600, 700);
+            MicroUIWindow window = Build.NewWindow("EscMenuWindow", canvas, true, 600, 700);
             MicroUIWindowEscMenuAction menu = window.gameObject.AddComponent<MicroUIWindowEscMenuAction>();
             NewButton("Resume", window.transform, 0, 200, Set(window.SetWindowState, false));
             MicroUIWindowOptionsAction options = Object.FindObjectOfType<MicroUIWindowOptionsAction>();
@@ -67,7 +67,7 @@ namespace Host
         // A pause-window button that opens its confirmation; Yes acts, No closes it; both record its state.
         private static void Confirm(string name, Transform canvas, MicroUIWindow menu, float y, UnityAction<bool> record, UnityAction yes)
         {
-            MicroUIWindow confirm = MainScreenScene.NewWindow(name + "Confirm", canvas, true, 500, 300);
+            MicroUIWindow confirm = Build.NewWindow(name + "Confirm", canvas, true, 500, 300);
             NewButton(name, menu.transform, 0, y, Set(record, true), Set(confirm.SetWindowState, true));
             NewButton("Yes", confirm.transform, -120, -80, yes);
             NewButton("No", confirm.transform, 120, -80, Set(record, false), Set(confirm.SetWindowState, false));
@@ -85,7 +85,7 @@ namespace Host
 
         private static UnityAction Set(UnityAction<bool> target, bool value)
         {
-            return new MainScreenScene.Call<bool>(target, value).Invoke;
+            return new Build.Call<bool>(target, value).Invoke;
         }
     }
 }

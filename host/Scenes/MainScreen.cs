@@ -4,7 +4,6 @@ using DG.Tweening;
 using MicroUI;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
@@ -70,14 +69,14 @@ namespace Host
             MicroUIWindow newProfile = NameWindow<MicroUIWindowNewProfileAction>("NewProfileWindow", canvas);
             Opener("Cancel", newProfile.transform, newProfile, false, 150, -90);
 
-            MicroUIWindow confirm = NewWindow("ConfirmDeleteWindow", canvas, true, 600, 300);
+            MicroUIWindow confirm = Build.NewWindow("ConfirmDeleteWindow", canvas, true, 600, 300);
             MicroUIWindowConfirmDeleteProfile confirmAction = confirm.gameObject.AddComponent<MicroUIWindowConfirmDeleteProfile>();
             confirmAction.ProfileName = Build.NewText("ProfileName", confirm.transform, "", 0, 50, 500, 60);
             // Its script wires the confirm button itself (Start).
             confirmAction.ConfirmButton = Build.NewButton("Confirm", confirm.transform, "button_red", null, null, -150, -80);
             Opener("Cancel", confirm.transform, confirm, false, 150, -80);
 
-            MicroUIWindow profiles = NewWindow("ProfilesWindow", canvas, true, 700, 700);
+            MicroUIWindow profiles = Build.NewWindow("ProfilesWindow", canvas, true, 700, 700);
             MicroUIWindowProfilesAction profilesAction = profiles.gameObject.AddComponent<MicroUIWindowProfilesAction>();
             profilesAction.PlayerNames = new TextMeshProUGUI[5];
             for (int i = 0; i < 5; i++)
@@ -94,7 +93,7 @@ namespace Host
         // A name window: feedback, the name field (Return in it submits as OK does) and OK.
         private static MicroUIWindow NameWindow<T>(string name, Transform canvas) where T : MicroUIWindowNewProfileAction
         {
-            MicroUIWindow window = NewWindow(name, canvas, true, 600, 240);
+            MicroUIWindow window = Build.NewWindow(name, canvas, true, 600, 240);
             T action = window.gameObject.AddComponent<T>();
             action.Feedback = Build.NewText("Feedback", window.transform, "", 0, 60, 500, 40);
             action.Input = Build.NewUi("Input", window.transform, 0, 0, 500, 60).AddComponent<TMP_InputField>();
@@ -103,7 +102,7 @@ namespace Host
             submit.EnterSubmit = new InputFieldEnterSubmit.EnterSubmitEvent();
             submit.EnterSubmit.AddListener(action.ButtonAction);
             action.Input.onEndEdit.AddListener(submit.OnEndEdit);
-            action.OKButton = Build.NewButton("OK", window.transform, "button_green", "OK", new Call<string>(action.ButtonAction, "").Invoke, -150, -90);
+            action.OKButton = Build.NewButton("OK", window.transform, "button_green", null, new Build.Call<string>(action.ButtonAction, "").Invoke, -150, -90);
             return window;
         }
 
@@ -111,16 +110,16 @@ namespace Host
         // tile-set buttons (twelve sets, three block sets) are under its CustomTileSetManager.
         private static MicroUIWindow OptionsWindow()
         {
-            MicroUIWindow window = NewWindow("OptionsWindow", null, false, 900, 800);
+            MicroUIWindow window = Build.NewWindow("OptionsWindow", null, false, 900, 800);
             window.gameObject.AddComponent<Canvas>();
             MicroUIWindowOptionsAction options = window.gameObject.AddComponent<MicroUIWindowOptionsAction>();
             window.gameObject.AddComponent<CustomCursor>().CursorTexture = new Texture2D(32, 32);
             window.gameObject.AddComponent<CustomTileSetManager>();
             Transform parent = window.transform;
             options.MusicVolumeScrollbar = Build.NewUi("MusicVolume", parent, 0, 300, 400, 30).AddComponent<Scrollbar>();
-            options.MusicVolumeScrollbar.onValueChanged.AddListener(new Drop<float>(options.VolumeChanged).Invoke);
+            options.MusicVolumeScrollbar.onValueChanged.AddListener(new Build.Drop<float>(options.VolumeChanged).Invoke);
             options.SoundVolumeScrollbar = Build.NewUi("SoundVolume", parent, 0, 240, 400, 30).AddComponent<Scrollbar>();
-            options.SoundVolumeScrollbar.onValueChanged.AddListener(new Drop<float>(options.VolumeChanged).Invoke);
+            options.SoundVolumeScrollbar.onValueChanged.AddListener(new Build.Drop<float>(options.VolumeChanged).Invoke);
             options.FullscreenToogle = Build.NewUi("FullScreen", parent, -150, 170, 60, 60).AddComponent<Toggle>();
             options.FullscreenToogle.onValueChanged.AddListener(options.SetFullScreen);
             options.CustomCursorToogle = Build.NewUi("CustomCursor", parent, 150, 170, 60, 60).AddComponent<Toggle>();
@@ -154,9 +153,9 @@ namespace Host
         // sprite's name), next and previous, the page title and the tooltip.
         private static MicroUIWindow GalleryWindow(Transform canvas)
         {
-            MicroUIWindow window = NewWindow("GalleryWindow", canvas, true, 1400, 900);
+            MicroUIWindow window = Build.NewWindow("GalleryWindow", canvas, true, 1400, 900);
             GalleryWindow gallery = window.gameObject.AddComponent<GalleryWindow>();
-            gallery.CaseTitleText = Build.NewUi("Title", window.transform, 0, 380, 800, 80).AddComponent<Text>();
+            gallery.CaseTitleText = Build.NewLegacyText("Title", window.transform, 0, 380, 800, 80);
             gallery.EmptySprite = Build.NewSprite("empty");
             gallery.CasesSprites = new Sprite[120];
             GameObject scroll = Build.NewUi("Scroll", window.transform, 0, 0, 1200, 600);
@@ -184,57 +183,14 @@ namespace Host
             gallery.TooltipRectTransform = tooltip.GetComponent<RectTransform>();
             gallery.TooltipCanvasGroup = tooltip.AddComponent<CanvasGroup>();
             gallery.TooltipCanvasGroup.alpha = 0;
-            gallery.TooltipText = Build.NewUi("Text", tooltip.transform, 0, 0, 400, 60).AddComponent<Text>();
-            return window;
-        }
-
-        // A closed MicroUIWindow; a modal one makes its BlockPanel backdrop when it wakes.
-        internal static MicroUIWindow NewWindow(string name, Transform parent, bool modal, float w, float h)
-        {
-            MicroUIWindow window = Build.NewImage(name, parent, "window", 0, 0, w, h).gameObject.AddComponent<MicroUIWindow>();
-            window.ModalWindow = modal;
-            window.ModalBackgroundColor = new Color(0, 0, 0, 0.6f);
+            gallery.TooltipText = Build.NewLegacyText("Text", tooltip.transform, 0, 0, 400, 60);
             return window;
         }
 
         // A button that opens or closes a window, as the scene's buttons call SetWindowState(bool).
         private static Button Opener(string name, Transform parent, MicroUIWindow window, bool open, float x, float y)
         {
-            return Build.NewButton(name, parent, "button_yellow", null, new Call<bool>(window.SetWindowState, open).Invoke, x, y);
-        }
-
-        // A persistent call with a fixed argument, as a scene file wires one on a button.
-        internal sealed class Call<T>
-        {
-            private readonly UnityAction<T> _target;
-            private readonly T _value;
-
-            public Call(UnityAction<T> target, T value)
-            {
-                _target = target;
-                _value = value;
-            }
-
-            public void Invoke()
-            {
-                _target(_value);
-            }
-        }
-
-        // A persistent call without the event's argument (a scrollbar calling a method that takes none).
-        private sealed class Drop<T>
-        {
-            private readonly UnityAction _target;
-
-            public Drop(UnityAction target)
-            {
-                _target = target;
-            }
-
-            public void Invoke(T value)
-            {
-                _target();
-            }
+            return Build.NewButton(name, parent, "button_yellow", null, new Build.Call<bool>(window.SetWindowState, open).Invoke, x, y);
         }
     }
 }

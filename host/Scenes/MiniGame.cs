@@ -69,11 +69,13 @@ namespace Host
             manager.RestartButton = Build.NewButton("RestartButton", canvas, "button_restart", null, manager.RestartCurrentScene, -550, 450);
             manager.PlaceBlockButton = Build.NewButton("Blockage", canvas, "button_blockage", null, manager.PlaceBlockage, 800, 450);
             manager.PlaceBlockButton.gameObject.AddComponent<EventSounds>();
-            manager.PlaceBlockButtonTextCount = NewText("Count", manager.PlaceBlockButton.transform, "x1");
+            manager.PlaceBlockButtonTextCount = Build.NewLegacyText("Count", manager.PlaceBlockButton.transform);
 
             // Off screen until CoTriggerFeedbackDialog moves it to the centre.
             manager.FeedbackDialog = Build.NewImage("FeedbackDialog", canvas, "dialog", 0, -1000, 800, 300).GetComponent<RectTransform>();
-            manager.TextTypeWritter = NewText("Text", manager.FeedbackDialog, Build.Term("MiniGame/KillerJailed")).gameObject.AddComponent<TextTypeWritter>();
+            Text text = Build.NewLegacyText("Text", manager.FeedbackDialog, 0, 0, 700, 100);
+            text.text = Build.Term("MiniGame/KillerJailed");
+            manager.TextTypeWritter = text.gameObject.AddComponent<TextTypeWritter>();
             Button back = Build.NewButton("BackButton", manager.FeedbackDialog, "button_green", null, manager.ResetIsMiniGame, 0, -100);
             back.onClick.AddListener(manager.BackToCaseSelect);
         }
@@ -85,13 +87,6 @@ namespace Host
             MiniGamePlayer piece = go.AddComponent<MiniGamePlayer>();
             piece.Type = type;
             return piece;
-        }
-
-        private static Text NewText(string name, Transform parent, string text)
-        {
-            Text label = Build.NewUi(name, parent, 0, 0, 700, 100).AddComponent<Text>();
-            label.text = text;
-            return label;
         }
     }
 }

@@ -96,8 +96,8 @@ namespace Host
             LevelChapterItem item = button.gameObject.AddComponent<LevelChapterItem>();
             button.onClick.AddListener(item.ClickAction);
             EventTrigger trigger = button.gameObject.AddComponent<EventTrigger>();
-            On(trigger, EventTriggerType.PointerEnter, item.MouseOverAction);
-            On(trigger, EventTriggerType.PointerExit, item.MouseOutAction);
+            Build.On(trigger, EventTriggerType.PointerEnter, item.MouseOverAction);
+            Build.On(trigger, EventTriggerType.PointerExit, item.MouseOutAction);
             Transform curtains = Build.NewUi("Curtains", t).transform;
             Build.NewImage("LeftCurtain", curtains, "curtain_left", -60, 0, 120, 240);
             Build.NewImage("RightCurtain", curtains, "curtain_right", 60, 0, 120, 240);
@@ -120,17 +120,12 @@ namespace Host
 
         private static void MakeReopenWindow(Transform canvas)
         {
-            GameObject go = Build.NewUi("ReopenCaseWindow", canvas, 0, 0, 600, 300);
-            go.AddComponent<Animator>();
-            MicroUIWindow window = go.AddComponent<MicroUIWindow>();
-            window.ModalWindow = true;
-            ReopenCaseWindow reopen = go.AddComponent<ReopenCaseWindow>();
-            Button confirm = Build.NewButton("ConfirmButton", go.transform, "button_green", "OK", reopen.ReopenCaseAction, -120, -100);
-            Button cancel = Build.NewButton("CancelButton", go.transform, "button_red", "X", null, 120, -100);
+            MicroUIWindow window = Build.NewWindow("ReopenCaseWindow", canvas, true, 600, 300);
+            ReopenCaseWindow reopen = window.gameObject.AddComponent<ReopenCaseWindow>();
             // The scene file's call of SetWindowState(false), on both buttons.
-            UnityAction close = () => window.SetWindowState(false);
-            confirm.onClick.AddListener(close);
-            cancel.onClick.AddListener(close);
+            UnityAction close = new Build.Call<bool>(window.SetWindowState, false).Invoke;
+            Build.NewButton("ConfirmButton", window.transform, "button_green", null, reopen.ReopenCaseAction, -120, -100).onClick.AddListener(close);
+            Build.NewButton("CancelButton", window.transform, "button_red", null, close, 120, -100);
         }
 
         // The scrolling list and its one case template; the wrapper copies it for every case.
@@ -145,10 +140,10 @@ namespace Host
             image.gameObject.AddComponent<Button>();
             image.gameObject.AddComponent<EventSounds>();
             SelectionItemCase item = image.gameObject.AddComponent<SelectionItemCase>();
-            item.CaseName = NewLegacyText("CaseName", image.transform, 0, 140);
+            item.CaseName = Build.NewLegacyText("CaseName", image.transform, 0, 140);
             item.Open = RectOf(Build.NewUi("Open", image.transform).transform);
             item.CaseProgress = Build.NewImage("Progress", item.Open, "progress", 0, -100, 200, 20);
-            item.CaseProgressText = NewLegacyText("ProgressText", item.Open, 0, -140);
+            item.CaseProgressText = Build.NewLegacyText("ProgressText", item.Open, 0, -140);
             item.Unavailable = RectOf(Build.NewImage("Unavailable", image.transform, "case_unavailable"));
             item.Solved = RectOf(Build.NewImage("Solved", image.transform, "case_solved"));
             return wrapper;
@@ -160,23 +155,23 @@ namespace Host
             GameObject book = Build.NewImage("NoteBook", wrapper, "notebook", 0, 0, 1400, 900).gameObject;
             list.NoteBook = book.GetComponent<RectTransform>();
             Transform t = book.transform;
-            Text title = NewLegacyText("Title", t, -300, 350);
-            Text description = NewLegacyText("Description", t, -300, 100);
+            Text title = Build.NewLegacyText("Title", t, -300, 350);
+            Text description = Build.NewLegacyText("Description", t, -300, 100);
             Image avatar = Build.NewImage("Avatar", t, "avatar", 300, 250);
             RectTransform stamp = RectOf(Build.NewImage("SolvedStamp", t, "stamp", 300, 0));
 
             Button back = Build.NewButton("BackButton", t, "button_back", null, list.CloseCaseDetails, -600, 380, 120, 80);
             back.onClick.AddListener(mainBack.EnableMe);
-            Button play = Build.NewButton("PlayButton", t, "button_green", Build.Term("Interface/Play"), list.PlaySelectedChapter, 500, -380);
+            Button play = Build.NewButton("PlayButton", t, "button_green", null, list.PlaySelectedChapter, 500, -380);
             play.gameObject.SetActive(false);
             Button miniGame = Build.NewButton("MiniGameButton", t, "button_minigame", null, null, 250, -380);
-            Text selectTitle = NewLegacyText("LevelSelectTitle", t, 500, -300);
-            Text selectDisplay = NewLegacyText("LevelSelectDisplay", t, 500, -330);
+            Text selectTitle = Build.NewLegacyText("LevelSelectTitle", t, 500, -300);
+            Text selectDisplay = Build.NewLegacyText("LevelSelectDisplay", t, 500, -330);
 
             GameObject tooltip = Build.NewUi("BestTimeTooltip", t, 0, 0, 120, 40);
             tooltip.AddComponent<CanvasGroup>().alpha = 0;
             LevelRecordBestTime bestTime = tooltip.AddComponent<LevelRecordBestTime>();
-            bestTime.Record = NewLegacyText("Record", tooltip.transform);
+            bestTime.Record = Build.NewLegacyText("Record", tooltip.transform);
 
             int count = ChapterManager.TotalChaptersLevels;
             var feet = new Image[count];
@@ -196,10 +191,10 @@ namespace Host
                 replays[i].LevelSelectDisplay = selectDisplay;
                 replays[i].onClick.AddListener(replays[i].SelectThis);
                 EventTrigger trigger = foot.AddComponent<EventTrigger>();
-                On(trigger, EventTriggerType.PointerEnter, bestTime.Display);
-                On(trigger, EventTriggerType.PointerEnter, replays[i].SetMouseOver);
-                On(trigger, EventTriggerType.PointerExit, bestTime.Hide);
-                On(trigger, EventTriggerType.PointerExit, replays[i].SetMouseExit);
+                Build.On(trigger, EventTriggerType.PointerEnter, bestTime.Display);
+                Build.On(trigger, EventTriggerType.PointerEnter, replays[i].SetMouseOver);
+                Build.On(trigger, EventTriggerType.PointerExit, bestTime.Hide);
+                Build.On(trigger, EventTriggerType.PointerExit, replays[i].SetMouseExit);
             }
 
             // The feedback dialog's typewriter is made before CaseDetails, so its Start runs first.
@@ -207,7 +202,7 @@ namespace Host
             Image modal = Build.NewImage("Modal", dialog, "modal", 0, 0, 1920, 1080);
             modal.enabled = false;
             Image dialogAvatar = Build.NewImage("DialogAvatar", dialog, "avatar", -300, 0);
-            Text dialogText = NewLegacyText("DialogText", dialog, 100, 0, 500, 200);
+            Text dialogText = Build.NewLegacyText("DialogText", dialog, 100, 0, 500, 200);
             TextTypeWritter writer = dialogText.gameObject.AddComponent<TextTypeWritter>();
 
             CaseDetails details = book.AddComponent<CaseDetails>();
@@ -237,24 +232,6 @@ namespace Host
             details.LineInfo.Add(new CaseDescriptionLineInfo { Required = 2, Prefix = "Place", Info = "The harbour warehouse" });
             details.LineInfo.Add(new CaseDescriptionLineInfo { Required = 3, Prefix = "Weapon", Info = "A ship's rope" });
             details.LineInfo.Add(new CaseDescriptionLineInfo { Required = 5, Prefix = "Suspect", Info = "The night ferryman" });
-        }
-
-        // A pointer entry of an EventTrigger calling a method without arguments, as a scene file can.
-        private static void On(EventTrigger trigger, EventTriggerType type, UnityAction call)
-        {
-            On(trigger, type, data => call());
-        }
-
-        private static void On(EventTrigger trigger, EventTriggerType type, UnityAction<BaseEventData> call)
-        {
-            var entry = new EventTrigger.Entry { eventID = type };
-            entry.callback.AddListener(call);
-            trigger.triggers.Add(entry);
-        }
-
-        private static Text NewLegacyText(string name, Transform parent, float x = 0, float y = 0, float w = 300, float h = 50)
-        {
-            return Build.NewUi(name, parent, x, y, w, h).AddComponent<Text>();
         }
 
         private static RectTransform RectOf(Component component)
