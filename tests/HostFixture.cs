@@ -81,6 +81,29 @@ public static class HostFixture
         Assert.Equal("07SelectChapter", SceneManager.GetActiveScene().name);
     }
 
+    /// <summary>
+    /// OpenChapterScreen, then chapter 1's level `slot` (level 1's intro skipped) through the
+    /// loading screen into 08InGame.
+    /// </summary>
+    public static GameManager PlayLevel(int slot, int done, Action<PlayerProfile> edit = null, Action beforePlay = null)
+    {
+        OpenChapterScreen(done, edit, beforePlay);
+        Run("click Chapter_1", "wait 0.5", "click Level" + slot, "wait 2");
+        if (slot == 1)
+        {
+            Run("wait 8", "click Skip/SkipButton");
+        }
+        Run("wait 4");
+        Assert.Equal(Scenes.InGame, SceneManager.GetActiveScene().name);
+        return UnityEngine.Object.FindObjectOfType<GameManager>();
+    }
+
+    /// <summary>Debug mode: a "debug" file in the run's StreamingAssets.</summary>
+    public static void DebugMode()
+    {
+        File.WriteAllText(Path.Combine(Application.streamingAssetsPath, "debug"), "");
+    }
+
     private static void Record(Scene scene, LoadSceneMode mode)
     {
         Loaded.Add(scene.name);

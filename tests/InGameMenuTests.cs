@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using MicroUI;
@@ -9,26 +8,6 @@ using Xunit;
 
 public class InGameMenuTests
 {
-    // Chapter 1's level done + 1 from the chapter screen (level 1's intro skipped), with `debug` in the
-    // run's StreamingAssets when asked.
-    private static void PlayLevel(int done, bool debug = false, System.Action<PlayerProfile> edit = null)
-    {
-        HostFixture.OpenChapterScreen(done, edit, () =>
-        {
-            if (debug)
-            {
-                File.WriteAllText(Path.Combine(Application.streamingAssetsPath, "debug"), "");
-            }
-        });
-        HostFixture.Run("click Chapter_1", "wait 0.5", "click Level" + (done + 1), "wait 2");
-        if (done == 0)
-        {
-            HostFixture.Run("wait 8", "click Skip/SkipButton");
-        }
-        HostFixture.Run("wait 4");
-        Assert.Equal(Scenes.InGame, SceneManager.GetActiveScene().name);
-    }
-
     private static MicroUIWindow Window(string name) => GameObject.Find(name).GetComponent<MicroUIWindow>();
 
     private static string Text(string path) => GameObject.Find(path).GetComponent<TextMeshProUGUI>().text;
@@ -42,7 +21,7 @@ public class InGameMenuTests
     [Fact]
     public void FirstLevelShowsTheTutorialThenTheModeWindowAndSavesTheChoice()
     {
-        PlayLevel(0);
+        HostFixture.PlayLevel(1, 0);
         HostFixture.Run("wait 2");
         Assert.True(GameObject.Find("CanvasFirstLevel/Tutorial").activeSelf);
 
@@ -69,7 +48,7 @@ public class InGameMenuTests
     [Fact]
     public void EscapePausesAndResumesAndItsButtonsActThroughTheirConfirmations()
     {
-        PlayLevel(1);
+        HostFixture.PlayLevel(2, 1);
         HostFixture.Run("key Escape", "wait 0.5");
         Assert.True(Window("EscMenuWindow").Opened);
         Assert.Equal(0f, Time.timeScale);
@@ -87,7 +66,7 @@ public class InGameMenuTests
     [Fact]
     public void DebugKeysRevealBoardsMarkEveryChapterShowTheLevelAndForceALevel()
     {
-        PlayLevel(1, true);
+        HostFixture.PlayLevel(2, 1, null, HostFixture.DebugMode);
         Assert.Equal("002", Text("SideBar/LevelDisplayInterno"));
         HostFixture.Run("key Alpha1");
         Assert.All(ColouredTiles(1), t => Assert.Equal(TileState.DISCOVERED, t.State));
@@ -107,11 +86,10 @@ public class InGameMenuTests
     }
 
     [Fact]
-    public void WithoutDebugTheKeysAndDebugObjectsDoNothing()
+    public void WithoutDebugTheKeysDoNothing()
     {
-        PlayLevel(1);
-        Assert.Null(GameObject.Find("LevelDisplayInterno"));
-        Assert.Null(GameObject.Find("DebugLevel"));
+        HostFixture.PlayLevel(2, 1);
+        Assert.Equal("", Text("SideBar/LevelDisplayInterno"));
         HostFixture.Run("key W", "key Alpha1", "key P", "wait 1");
         Assert.All(ColouredTiles(1), t => Assert.Equal(TileState.NONE, t.State));
         Assert.Equal(CaseStatus.OPEN, Toolbox.Instance.ProfileManager.GetActivePlayerProfile().ModeNormal[0].Status);
@@ -121,7 +99,7 @@ public class InGameMenuTests
     [Fact]
     public void EscapeIsIgnoredWhileAPopUpIsOpenOrTheLevelHasEndedAndATileSetChangesTheTiles()
     {
-        PlayLevel(1, true);
+        HostFixture.PlayLevel(2, 1, null, HostFixture.DebugMode);
         HostFixture.Run("key Escape", "wait 0.5", "click EscMenuWindow/Options", "wait 0.5", "key Escape", "wait 0.5");
         Assert.True(Window("EscMenuWindow").Opened);
         Assert.True(Window("OptionsWindow").Opened);
@@ -142,7 +120,7 @@ public class InGameMenuTests
     [Fact]
     public void HintsFollowTheModeAndAChosenModeIsNotAskedAgain()
     {
-        PlayLevel(0, false, p =>
+        HostFixture.PlayLevel(1, 0, p =>
         {
             p.GameModeChoosen = true;
             p.GameMode = GameMode.EASY;

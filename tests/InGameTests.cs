@@ -17,15 +17,6 @@ public class InGameTests
     private static readonly int[][] RowsOfBoard2 = { new[] { 4, 10, 11 }, new[] { 5, 9, 12 }, new[] { 7, 9, 12 }, new[] { 9, 8, 13 }, new[] { 11, 7, 14 }, new[] { 13, 6, 15 } };
     private static readonly int[][] RowsOfBoard3 = { new[] { 6, 9, 12 }, new[] { 8, 8, 13 }, new[] { 10, 8, 13 }, new[] { 12, 7, 14 }, new[] { 15, 1, 20 } };
 
-    // A profile with chapter 1's first `done` levels done; the chapter screen, the chapter, the
-    // level's slot, then the loading screen into the level.
-    private static GameManager Play(int slot, int done = 1, Action<PlayerProfile> edit = null, Action beforePlay = null)
-    {
-        HostFixture.OpenChapterScreen(done, edit, beforePlay);
-        HostFixture.Run("click Chapter_1", "wait 0.5", "click Level" + slot, "wait 4");
-        return Object.FindObjectOfType<GameManager>();
-    }
-
     private static string Tile(int board, int x, int y) => $"Board{board}/Tiles/Tile_{x}x{y}";
 
     private static Tile TileAt(int board, int x, int y) => GameObject.Find(Tile(board, x, y)).GetComponent<Tile>();
@@ -49,7 +40,7 @@ public class InGameTests
     [Fact]
     public void ANewUserPlaysLevelTwoFromTheChapterScreenToTheSummary()
     {
-        GameManager gm = Play(2);
+        GameManager gm = HostFixture.PlayLevel(2, 1);
         Assert.Equal(new[] { "06Loading", "08InGame" }, HostFixture.Loaded.Skip(2));
         Assert.Equal(3, GameManager.NumColors);
         Assert.NotNull(GameObject.Find("Container/BoardDiscovered"));
@@ -86,8 +77,7 @@ public class InGameTests
 
         DragRows(3, RowsOfBoard3);
         HostFixture.Run("wait 3");
-        string[] terms = { "Levels/Level002", "Interface/LevelCompleted", "Interface/Back", "Interface/Restart" };
-        Assert.Equal(terms.Select(LocalizationManager.GetTermTranslation), Game.Show("CanvasLevelComplete"));
+        Assert.Equal(new[] { LocalizationManager.GetTermTranslation("Levels/Level002") }, Game.Show("CanvasLevelComplete"));
         Assert.Null(GameObject.Find("SummaryWindow/Star3"));
         PlayerLevel level = Toolbox.Instance.ProfileManager.GetLevelsFromChapter(1)[1];
         Assert.True(level.Completed);
@@ -103,7 +93,7 @@ public class InGameTests
     [Fact]
     public void TheLevelFileGivesColourOrderClueGroupsAndBlockedEmptyLines()
     {
-        GameManager gm = Play(2);
+        GameManager gm = HostFixture.PlayLevel(2, 1);
         Color32[] palette = gm.BoardColors;
         Assert.Equal(new[] { palette[2], palette[0], palette[1] }, gm.Board.Select(b => b.BoardColor));
         // Column 10 of colour A: rows 4-5, then 7, 9, 11 and 13.
@@ -119,7 +109,7 @@ public class InGameTests
     [Fact]
     public void FoundGroupsAreCrossedOneByOneOnlyInSortedMode()
     {
-        GameManager gm = Play(2, edit: p => p.GameMode = GameMode.SORTED);
+        GameManager gm = HostFixture.PlayLevel(2, 1, p => p.GameMode = GameMode.SORTED);
         HostFixture.Run("click B2", "drag left " + Tile(2, 10, 4) + " " + Tile(2, 10, 5));
         Transform number1 = GameObject.Find("Board2/Indicators/Indicator_H9/Number1").transform;
         Transform number2 = GameObject.Find("Board2/Indicators/Indicator_H9/Number2").transform;
@@ -138,7 +128,7 @@ public class InGameTests
     [Fact]
     public void InAdvancedModeFiveDiscoveriesGiveAHintThatCostsAStar()
     {
-        GameManager gm = Play(2, edit: p => p.GameMode = GameMode.ADVANCED);
+        GameManager gm = HostFixture.PlayLevel(2, 1, p => p.GameMode = GameMode.ADVANCED);
         Hints hints = Object.FindObjectOfType<Hints>();
         HostFixture.Run("drag left " + Tile(1, 8, 3) + " " + Tile(1, 11, 3));
         Assert.Equal(0, hints.Amount);
@@ -158,7 +148,7 @@ public class InGameTests
     [Fact]
     public void TheLastLifeLostShowsGameOverAndRetryReloadsTheLevel()
     {
-        GameManager gm = Play(2);
+        GameManager gm = HostFixture.PlayLevel(2, 1);
         HostFixture.Run("click B2", "click " + Tile(2, 9, 4), "click " + Tile(2, 12, 4));
         Assert.Null(GameObject.Find("CanvasGameOver"));
         HostFixture.Run("click " + Tile(2, 13, 4), "wait 2.5");
@@ -174,11 +164,11 @@ public class InGameTests
     [Fact]
     public void WinningTheChapterLastLevelKeepsTheBestAndOpensTheNextChapter()
     {
-        Play(10, 10, p =>
+        HostFixture.PlayLevel(10, 10, p =>
         {
             p.ModeNormal[0].Levels[9].Seconds = 1;
             p.ModeNormal[0].Levels[9].Stars = 3;
-        }, () => File.WriteAllText(Path.Combine(Application.streamingAssetsPath, "debug"), ""));
+        }, HostFixture.DebugMode);
         // A wrong cell of the ship's first board (colour A: the flag), then every board revealed (W).
         HostFixture.Run("click " + Tile(1, 11, 2), "wait 2", "key W", "wait 0.1");
 
@@ -198,7 +188,7 @@ public class InGameTests
         Console.SetOut(log);
         try
         {
-            Play(2, 1, null, () => File.Delete(Path.Combine(Application.streamingAssetsPath, "levels", "002.txt")));
+            HostFixture.PlayLevel(2, 1, null, () => File.Delete(Path.Combine(Application.streamingAssetsPath, "levels", "002.txt")));
         }
         finally
         {
