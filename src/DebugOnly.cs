@@ -1,8 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Marker component with no behaviour of its own.
+/// Keeps its object only in debug mode (a "debug" file in StreamingAssets).
 /// </summary>
 public class DebugOnly : MonoBehaviour
 {
+    private void Awake()
+    {
+        gameObject.SetActive(GameManager.IsDebug());
+    }
 }

@@ -86,10 +86,11 @@ public class InGameMenuTests
     }
 
     [Fact]
-    public void WithoutDebugTheKeysDoNothing()
+    public void WithoutDebugTheKeysAndDebugObjectsDoNothing()
     {
         HostFixture.PlayLevel(2, 1);
-        Assert.Equal("", Text("SideBar/LevelDisplayInterno"));
+        Assert.Null(GameObject.Find("LevelDisplayInterno"));
+        Assert.Null(GameObject.Find("DebugLevel"));
         HostFixture.Run("key W", "key Alpha1", "key P", "wait 1");
         Assert.All(ColouredTiles(1), t => Assert.Equal(TileState.NONE, t.State));
         Assert.Equal(CaseStatus.OPEN, Toolbox.Instance.ProfileManager.GetActivePlayerProfile().ModeNormal[0].Status);
