@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using I2.Loc;
 using MicroUI;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -27,6 +28,8 @@ public static class HostFixture
         Directory.CreateDirectory(Application.persistentDataPath);
         SaveSystem.FilePath = Application.persistentDataPath;
         SaveSystem.CreateFile();
+        // The language a first start has, not the one an earlier test left.
+        LocalizationManager.CurrentLanguage = LocalizationManager.GetAllLanguages()[0];
         Loaded.Clear();
         SceneManager.sceneLoaded -= Record;
         SceneManager.sceneLoaded += Record;

@@ -107,7 +107,6 @@ public class MainScreenTests
         string assets = HostFixture.NewWorld();
         File.WriteAllText(Path.Combine(assets, "build"), "2.3.4 (build 9)\nnotes\n");
         HostFixture.SaveProfile("John");
-        LocalizationManager.CurrentLanguage = "English";
         Game.Start("05MainScreen");
         HostFixture.Run("wait 1");
         Assert.Equal("Version: 2.3.4 (build 9)", Text("Version"));
