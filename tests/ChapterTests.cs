@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using MicroUI;
-using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -9,11 +8,6 @@ using Xunit;
 
 public class ChapterTests
 {
-    private static PlayerProfile Saved()
-    {
-        return JsonConvert.DeserializeObject<List<PlayerProfile>>(SaveSystem.LoadFromDisk())[0];
-    }
-
     private static bool Active(string path)
     {
         return GameObject.Find(path) != null;
@@ -27,7 +21,7 @@ public class ChapterTests
         Assert.True(first.Opened);
         Assert.False(GameObject.Find("Chapter_2").GetComponent<LevelChapter>().Opened);
         Assert.True(first.GetComponentInChildren<AudioSource>().isPlaying);
-        Assert.True(Saved().ModeNormal[0].CurtainPlayed);
+        Assert.True(HostFixture.SavedProfiles()[0].ModeNormal[0].CurtainPlayed);
 
         HostFixture.Run("wait 1", "click MainScreenBackButton", "wait 4", "click PlayButton", "wait 2");
         Assert.False(GameObject.Find("Chapter_1").GetComponentInChildren<AudioSource>().isPlaying);
@@ -56,9 +50,9 @@ public class ChapterTests
         Assert.False(GameObject.Find("Case002").GetComponent<Button>().interactable);
 
         HostFixture.Run("rclick Case001");
-        Assert.Equal(CaseStatus.SOLVED, Saved().ModeNormal[0].Status);
+        Assert.Equal(CaseStatus.SOLVED, HostFixture.SavedProfiles()[0].ModeNormal[0].Status);
         HostFixture.Run("click Case001", "wait 1", "click ConfirmButton", "wait 1");
-        Assert.Equal(CaseStatus.OPEN, Saved().ModeNormal[0].Status);
+        Assert.Equal(CaseStatus.OPEN, HostFixture.SavedProfiles()[0].ModeNormal[0].Status);
         Assert.Equal("28%", Game.Show("Case001")[1]);
 
         HostFixture.Run("click Case001", "wait 1", "hover Foot2");

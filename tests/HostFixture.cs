@@ -58,6 +58,12 @@ public static class HostFixture
         return profile;
     }
 
+    /// <summary>The profiles as the save file's first line holds them.</summary>
+    public static List<PlayerProfile> SavedProfiles()
+    {
+        return JsonConvert.DeserializeObject<List<PlayerProfile>>(File.ReadAllLines(SaveSystem.FullFilePath)[0]);
+    }
+
     /// <summary>
     /// A saved profile with the first `done` levels of chapter 1 done (level n: 60 + n seconds, two
     /// stars), then main screen → Play → 07SelectChapter, as a new user comes to it.

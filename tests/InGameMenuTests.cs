@@ -35,7 +35,7 @@ public class InGameMenuTests
         HostFixture.Run("click GameModeWindow/Advanced", "wait 1");
         Assert.False(Window("GameModeWindow").Opened);
         Assert.Equal(1f, GameObject.Find("CanvasInGameUI").GetComponent<CanvasGroup>().alpha);
-        PlayerProfile saved = Newtonsoft.Json.JsonConvert.DeserializeObject<System.Collections.Generic.List<PlayerProfile>>(SaveSystem.LoadFromDisk())[0];
+        PlayerProfile saved = HostFixture.SavedProfiles()[0];
         Assert.True(saved.GameModeChoosen);
         Assert.Equal(GameMode.ADVANCED, saved.GameMode);
         Assert.All(Object.FindObjectsOfType<Indicator>(), i => Assert.Equal(GameMode.ADVANCED, ClueMode(i)));

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using DarkTonic.MasterAudio;
@@ -36,7 +35,7 @@ public class MainScreenTests
         Assert.Equal("John", Text("ConfirmDeleteWindow/ProfileName"));
         HostFixture.Run("click ConfirmDeleteWindow/Confirm", "wait 1", "click ProfilesWindow/Delete", "wait 1");
         Assert.False(Window("ConfirmDeleteWindow").Opened);
-        Assert.Equal("Mary", Assert.Single(Saved()).Name);
+        Assert.Equal("Mary", Assert.Single(HostFixture.SavedProfiles()).Name);
         Assert.Equal("Mary", Text("PlayerName"));
     }
 
@@ -72,7 +71,7 @@ public class MainScreenTests
         Game.Start("05MainScreen");
         HostFixture.Run("wait 1", "click OptionsButton", "wait 1", "click OptionsWindow/Tile3", "click OptionsWindow/Block2");
 
-        PlayerProfile saved = Saved()[0];
+        PlayerProfile saved = HostFixture.SavedProfiles()[0];
         Assert.Equal((3, 2), (saved.TileSet, saved.BlockTileSet));
         Assert.Equal(new[] { "tile_frame", "tile_frame_selected", "tile_frame_selected" },
             SpriteNames("OptionsWindow/Tile1", "OptionsWindow/Tile3", "OptionsWindow/Block2"));
@@ -130,7 +129,7 @@ public class MainScreenTests
         Assert.Equal("Ab", GameObject.Find("NewProfileWindow/Input").GetComponent<TMPro.TMP_InputField>().text);
 
         HostFixture.Run("click NewProfileWindow/Input", "type NewProfileWindow/Input john", "key Return", "wait 1");
-        Assert.Equal(new[] { "John", "john" }, Saved().ConvertAll(p => p.Name));
+        Assert.Equal(new[] { "John", "john" }, HostFixture.SavedProfiles().ConvertAll(p => p.Name));
     }
 
     [Fact]
@@ -142,7 +141,7 @@ public class MainScreenTests
         HostFixture.Run("wait 1", "click ProfilesButton", "wait 1");
         Assert.False(GameObject.Find("ProfilesWindow/Delete").GetComponent<Button>().interactable);
         Toolbox.Instance.ProfileManager.DeletePlayerProfile(Toolbox.Instance.ProfileManager.Profiles[0]);
-        Assert.Single(Saved());
+        Assert.Single(HostFixture.SavedProfiles());
 
         foreach (string name in new[] { "Bob", "Cid", "Dan", "Eve" })
         {
@@ -150,7 +149,7 @@ public class MainScreenTests
         }
         HostFixture.Run("click ProfilesWindow/New", "wait 1");
         Assert.False(Window("NewProfileWindow").Opened);
-        Assert.Equal(5, Saved().Count);
+        Assert.Equal(5, HostFixture.SavedProfiles().Count);
     }
 
     [Fact]
@@ -167,7 +166,7 @@ public class MainScreenTests
 
         HostFixture.Run("click ProfilesButton", "wait 1", "click ProfilesWindow/Name2", "wait 0.5", "click ProfilesWindow/Delete",
             "wait 1", "click ConfirmDeleteWindow/Confirm", "wait 1");
-        Assert.True(Assert.Single(Saved()).Active);
+        Assert.True(Assert.Single(HostFixture.SavedProfiles()).Active);
         Assert.Equal("Ann", Text("PlayerName"));
     }
 
@@ -184,10 +183,5 @@ public class MainScreenTests
     private static string[] SpriteNames(params string[] paths)
     {
         return System.Array.ConvertAll(paths, p => GameObject.Find(p).GetComponent<Image>().sprite.name);
-    }
-
-    private static List<PlayerProfile> Saved()
-    {
-        return JsonConvert.DeserializeObject<List<PlayerProfile>>(File.ReadAllLines(SaveSystem.FullFilePath)[0]);
     }
 }

@@ -1,9 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using MicroUI;
 using MiniGame;
-using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -60,7 +58,7 @@ public class MiniGameTests
         Assert.NotNull(GameObject.Find("EffectJail(Clone)"));
         Assert.Equal(Vector2.zero, game.FeedbackDialog.anchoredPosition);
         Assert.Equal(Host.Build.Term("MiniGame/KillerJailed"), game.TextTypeWritter.GetComponent<UnityEngine.UI.Text>().text);
-        var saved = JsonConvert.DeserializeObject<List<PlayerProfile>>(SaveSystem.LoadFromDisk());
+        var saved = HostFixture.SavedProfiles();
         Assert.Equal(CaseStatus.OPEN, saved[0].ModeNormal[1].Status);
 
         HostFixture.Run("click FeedbackDialog/BackButton", "wait 2");
