@@ -23,8 +23,12 @@ namespace Host
         // The scene's event that builds the case list (SCOPE C3).
         private static void OnLoaded(Scene scene, LoadSceneMode mode)
         {
+            if (scene.name != Scenes.SelectCase)
+            {
+                return;
+            }
             CaseListWrapper list = Object.FindObjectOfType<CaseListWrapper>();
-            if (scene.name == Scenes.SelectCase && list != null)
+            if (list != null)
             {
                 list.CreateCasesObjects();
             }
