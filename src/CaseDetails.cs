@@ -75,31 +75,37 @@ public class CaseDetails : MonoBehaviour {
         BackButton.alpha = 1f;
     }
 
-	/// <summary>
-	/// Fills the details of a case from its levels: the clue lines, each footprint and replay
-	/// button (a done level's footprint is Completed and its button interactable; the others take
-	/// DisabledFootPrintColor), then shows the play and back buttons.
-	/// </summary>
-	public void SetCase(int caseNumber)
-	{
-		UpdateTextComponent(caseNumber);
-		List<PlayerLevel> levels = _cm.GetLevelsFromCase(caseNumber);
-		for (int i = 0; i < FootPrintScripts.Length; i++)
-		{
-			bool done = levels[i].Completed;
-			FootPrintScripts[i].CaseNumber = caseNumber;
-			FootPrintScripts[i].GlobalLevel = levels[i].Level;
-			FootPrintScripts[i].DisplayLevel = _cm.GetDisplayLevelOfLevel(caseNumber, levels[i].Level);
-			FootPrintScripts[i].Completed = done;
-			FootPrintScripts[i].Reopen = done;
-			ReplayLevelButtonScripts[i].CaseNumber = caseNumber;
-			ReplayLevelButtonScripts[i].GlobalLevel = levels[i].Level;
-			ReplayLevelButtonScripts[i].SetInteractable(done);
-			FootPrints[i].color = done ? Color.white : (Color)DisabledFootPrintColor;
-		}
-		StartCoroutine("CoDisplayPlayButton");
-		StartCoroutine("CoDisplayBackButton");
-	}
+    /// <summary>
+    /// Fills the details of a case from its levels: the clue lines, each footprint and replay
+    /// button (a done level's footprint is Completed and its button interactable; the others take
+    /// DisabledFootPrintColor), with no level chosen for replay, then shows the play and back buttons.
+    /// </summary>
+    public void SetCase(int caseNumber)
+    {
+        UpdateTextComponent(caseNumber);
+        CSingleton<Toolbox>.Instance.SelectedLevelIsReplay = false;
+        List<PlayerLevel> levels = _cm.GetLevelsFromCase(caseNumber);
+        for (int i = 0; i < FootPrintScripts.Length; i++)
+        {
+            bool done = levels[i].Completed;
+            ReplayLevelButton replay = ReplayLevelButtonScripts[i];
+            FootPrintScripts[i].CaseNumber = caseNumber;
+            FootPrintScripts[i].GlobalLevel = levels[i].Level;
+            FootPrintScripts[i].DisplayLevel = _cm.GetDisplayLevelOfLevel(caseNumber, levels[i].Level);
+            FootPrintScripts[i].Completed = done;
+            FootPrintScripts[i].Reopen = done;
+            replay.CaseNumber = caseNumber;
+            replay.GlobalLevel = levels[i].Level;
+            replay.SetInteractable(done);
+            replay.ForceReset();
+            replay.Selected = false;
+            replay.LevelSelectTitle.gameObject.SetActive(false);
+            replay.LevelSelectDisplay.gameObject.SetActive(false);
+            FootPrints[i].color = done ? Color.white : (Color)DisabledFootPrintColor;
+        }
+        StartCoroutine("CoDisplayPlayButton");
+        StartCoroutine("CoDisplayBackButton");
+    }
 
     void SetDialogFeedback()
     {

@@ -45,9 +45,9 @@ public class ChapterTests
     [Fact]
     public void CaseListSolvesReopensAndPlaysACase()
     {
-        HostFixture.OpenChapterScreen(3);
+        HostFixture.OpenChapterScreen(3, p => p.ModeNormal[1].Status = CaseStatus.OPEN);
         Assert.Equal(new[] { "Case 1:\nChapter", "28%" }, Game.Show("Case001"));
-        Assert.False(GameObject.Find("Case002").GetComponent<Button>().interactable);
+        Assert.False(GameObject.Find("Case003").GetComponent<Button>().interactable);
 
         HostFixture.Run("rclick Case001");
         Assert.Equal(CaseStatus.SOLVED, HostFixture.SavedProfiles()[0].ModeNormal[0].Status);
@@ -62,8 +62,11 @@ public class ChapterTests
         Assert.True(feet[2].Completed && !feet[3].Completed && feet[3].GlobalLevel == 4);
         HostFixture.Run("click Foot2");
         Assert.Equal(new[] { "1 - 2" }, Game.Show("LevelSelectDisplay"));
+        // A replay chosen in case 1 is not kept when case 2 opens: Play starts case 2's next level.
+        HostFixture.Run("click BackButton", "wait 1", "click Case002", "wait 1");
+        Assert.False(Active("LevelSelectDisplay"));
         HostFixture.Run("click PlayButton", "wait 2");
-        Assert.Equal(2, Toolbox.Instance.SelectedLevel);
+        Assert.Equal(11, Toolbox.Instance.SelectedLevel);
         Assert.Equal("06Loading", SceneManager.GetActiveScene().name);
     }
 
