@@ -1,12 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Keeps its object only in debug mode (a "debug" file in StreamingAssets).
+/// Marker component with no behaviour of its own.
 /// </summary>
 public class DebugOnly : MonoBehaviour
 {
-    private void Awake()
-    {
-        gameObject.SetActive(GameManager.IsDebug());
-    }
 }

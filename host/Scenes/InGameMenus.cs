@@ -1,6 +1,6 @@
 // The menus of 08InGame: the first level's tutorial and the game-mode window, the pause window with its
-// confirmations (its options button opens the options window kept from the main screen), and the debug
-// level display and forced-level input.
+// confirmations (its options button opens the options window kept from the main screen), and, in debug
+// mode only, the debug level display and forced-level input.
 using MicroUI;
 using TMPro;
 using UnityEngine;
@@ -17,6 +17,10 @@ namespace Host
             Transform canvas = Build.NewCanvas("CanvasMenus");
             MakeGameMode(gm, canvas, bar);
             MakeEscMenu(canvas);
+            if (!GameManager.IsDebug())
+            {
+                return;
+            }
             Build.NewText("LevelDisplayInterno", bar, "", 0, 420).gameObject.AddComponent<DebugOnly>();
             GameObject debug = Build.NewUi("DebugLevel", bar, 0, -480, 300, 60);
             debug.AddComponent<DebugOnly>();
