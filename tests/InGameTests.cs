@@ -46,6 +46,7 @@ public class InGameTests
         Assert.NotNull(GameObject.Find("Container/BoardDiscovered"));
         Assert.Null(GameObject.Find("CanvasLoading"));
         Assert.Equal(new[] { "20" }, Clue(3, "Indicator_V14"));
+        Assert.False(Object.FindObjectOfType<ToolManager>().WandFilled.activeSelf);
 
         HostFixture.Run("drag left " + Tile(1, 8, 3) + " " + Tile(1, 13, 3));
         Assert.Equal(TileState.DISCOVERED, GameObject.Find("BoardDiscovered/Tiles/Tile_8x3").GetComponent<Tile>().State);

@@ -98,6 +98,28 @@ public class MainScreenTests
         HostFixture.Run("click GalleryWindow/Next", "wait 0.5");
         Assert.Equal("Case #2\nThe Silent Organ", Text("GalleryWindow/Title"));
         Assert.Equal(new[] { "11", "empty" }, SpriteNames("Case2/Level1", "Case2/Level2"));
+
+        // Reopened, the gallery starts again at the first page and Next goes on to the second.
+        HostFixture.Run("click GalleryWindow/Close", "wait 1", "click GalleryButton", "wait 1");
+        Assert.Equal("Case #1\nThe Harbour Watchman", Text("GalleryWindow/Title"));
+        HostFixture.Run("click GalleryWindow/Next", "wait 0.5");
+        Assert.Equal("Case #2\nThe Silent Organ", Text("GalleryWindow/Title"));
+    }
+
+    [Fact]
+    public void TheButterflyFliesItsPathAgainOnEachHover()
+    {
+        HostFixture.NewWorld();
+        HostFixture.SaveProfile("John");
+        Game.Start("05MainScreen");
+        HostFixture.Run("wait 1");
+        Transform butterfly = GameObject.Find("ButterFly").transform;
+        Vector3 perch = butterfly.position;
+        HostFixture.Run("hover ButterFly", "wait 0.5");
+        Assert.NotEqual(perch, butterfly.position);
+        // Past the path's second: back on its perch and rested, it flies on the next hover.
+        HostFixture.Run("wait 0.7", "hover ButterFly", "wait 0.3");
+        Assert.NotEqual(perch, butterfly.position);
     }
 
     [Fact]

@@ -174,8 +174,9 @@ namespace Host
             tools.BombFillImage = Build.NewImage("BombFill", tools.BombButton.transform, "bomb_fill", 0, 0, 100, 100);
             tools.WandFilling = Build.NewImage("WandFilling", tools.WandButton.transform, "wand_filling").gameObject;
             tools.WandFilled = Build.NewImage("WandFilled", tools.WandButton.transform, "wand_filled").gameObject;
-            // The charged wand's shine turns.
+            // The charged wand's shine turns; it shows once the wand is charged.
             tools.WandFilled.AddComponent<CFX2_AutoRotate>();
+            tools.WandFilled.SetActive(false);
             tools.BombHUDImage = tools.BombButton.GetComponent<Image>();
             tools.BombHUDSprite = tools.BombHUDImage.sprite;
             tools.BombHUDSpriteFull = Build.NewSprite("bomb_full");

@@ -40,12 +40,15 @@ namespace Host
             MainScreenButton exitAction = exit.gameObject.AddComponent<MainScreenButton>();
             exit.onClick.AddListener(exitAction.ExitGameAction);
 
-            // The butterfly on the play button flies its path while the mouse is over its collider.
+            // The butterfly on the play button flies its path, a loop back to its perch, while the mouse is
+            // over its collider; the path's step-complete lets it rest and fly again.
             GameObject butterfly = Build.NewImage("ButterFly", canvas, "butterfly", 130, -70, 64, 64).gameObject;
             butterfly.AddComponent<Animator>();
-            butterfly.AddComponent<DOTweenPath>();
+            DOTweenPath path = butterfly.AddComponent<DOTweenPath>();
+            Vector3 perch = butterfly.transform.position;
+            path.Waypoints.AddRange(new[] { perch + new Vector3(120, 150), perch + new Vector3(-80, 200), perch });
             butterfly.AddComponent<BoxCollider2D>().size = new Vector2(64, 64);
-            butterfly.AddComponent<ButterFlyPlayButton>();
+            path.OnStepComplete.AddListener(butterfly.AddComponent<ButterFlyPlayButton>().OnStep);
 
             GameObject playerPanel = Build.NewUi("PlayerNamePanel", canvas, -700, 450, 400, 80);
             CanvasGroup playerGroup = playerPanel.AddComponent<CanvasGroup>();
@@ -158,19 +161,20 @@ namespace Host
             gallery.CaseTitleText = Build.NewLegacyText("Title", window.transform, 0, 380, 800, 80);
             gallery.EmptySprite = Build.NewSprite("empty");
             gallery.CasesSprites = new Sprite[120];
-            GameObject scroll = Build.NewUi("Scroll", window.transform, 0, 0, 1200, 600);
-            gallery.ContentRect = Build.NewUi("Content", scroll.transform, 0, 0, 1200 * 12, 600).GetComponent<RectTransform>();
+            // Twelve pages of 920, centred on the content: GalleryWindow's start position 5060 shows the first.
+            GameObject scroll = Build.NewUi("Scroll", window.transform, 0, 0, 920, 600);
+            gallery.ContentRect = Build.NewUi("Content", scroll.transform, 5060, 0, 920 * 12, 600).GetComponent<RectTransform>();
             scroll.AddComponent<ScrollRect>().content = gallery.ContentRect;
             gallery.ScrollSnap = scroll.AddComponent<ScrollSnapGallery>();
             for (int page = 0; page < 12; page++)
             {
-                GalleryCase galleryCase = Build.NewUi("Case" + (page + 1), gallery.ContentRect, page * 1200, 0, 1200, 600).AddComponent<GalleryCase>();
+                GalleryCase galleryCase = Build.NewUi("Case" + (page + 1), gallery.ContentRect, (page - 5.5f) * 920, 0, 920, 600).AddComponent<GalleryCase>();
                 galleryCase.CaseNumber = page + 1;
                 for (int i = 0; i < 10; i++)
                 {
                     int level = page * 10 + i + 1;
                     gallery.CasesSprites[level - 1] = Build.NewSprite(level.ToString());
-                    Image picture = Build.NewUi("Level" + (i + 1), galleryCase.transform, -480 + i % 5 * 240, i < 5 ? 130 : -130, 200, 200).AddComponent<Image>();
+                    Image picture = Build.NewUi("Level" + (i + 1), galleryCase.transform, -360 + i % 5 * 180, i < 5 ? 130 : -130, 160, 160).AddComponent<Image>();
                     picture.sprite = gallery.CasesSprites[level - 1];
                     picture.gameObject.AddComponent<EventTrigger>();
                     picture.gameObject.AddComponent<GalleryLevelItem>();

@@ -1,4 +1,5 @@
-// Stand-in for Unity UI Extensions: ScrollSnap and ScrollSnapGallery (page keepers; nothing scrolls).
+// Stand-in for Unity UI Extensions: ScrollSnap (a page keeper) and ScrollSnapGallery (pages
+// from the content's position; nothing is drawn).
 using System;
 
 namespace UnityEngine.UI.Extensions
@@ -15,33 +16,41 @@ namespace UnityEngine.UI.Extensions
 
     public class ScrollSnapGallery : MonoBehaviour
     {
-        public int CurrentPage { get; private set; }
         public event Action<int> onPageChange;
+        private int _page;
 
-        // The pages are the children of the ScrollRect's content, when there is one.
-        private int PageCount
+        private RectTransform Content => GetComponent<ScrollRect>().content;
+
+        // The pages are the content's children, laid out one page width apart.
+        private float PageWidth => Content.GetChild(1).localPosition.x - Content.GetChild(0).localPosition.x;
+
+        // The page whose child stands at the view's centre, worked out from the content's position.
+        public int CurrentPage => Math.Clamp((int)Math.Round(-(Content.GetChild(0).localPosition.x + Content.anchoredPosition.x) / PageWidth), 0, Content.childCount - 1);
+
+        // Wherever the content was moved from, a new page is announced.
+        private void Update()
         {
-            get
+            if (CurrentPage != _page)
             {
-                ScrollRect rect = GetComponent<ScrollRect>();
-                return rect && rect.content ? rect.content.childCount : int.MaxValue;
+                _page = CurrentPage;
+                onPageChange?.Invoke(_page);
             }
         }
 
         public void NextScreen()
         {
-            ChangePage(Math.Min(CurrentPage + 1, PageCount - 1));
+            MoveTo(Math.Min(CurrentPage + 1, Content.childCount - 1));
         }
 
         public void PreviousScreen()
         {
-            ChangePage(Math.Max(CurrentPage - 1, 0));
+            MoveTo(Math.Max(CurrentPage - 1, 0));
         }
 
-        private void ChangePage(int page)
+        // Moves the content by whole pages so that the page stands at the view's centre.
+        private void MoveTo(int page)
         {
-            CurrentPage = page;
-            onPageChange?.Invoke(page);
+            Content.anchoredPosition = new Vector2(-(Content.GetChild(0).localPosition.x + page * PageWidth), Content.anchoredPosition.y);
         }
     }
 }
