@@ -8,12 +8,13 @@ using Object = UnityEngine.Object;
 
 public class MiniGameTests
 {
-    // On the host's board (ring Node1-2-3-4, Node5 blocked off Node3; player on Node1, killer on
-    // Node3): the player moves next to the killer, blocks Node2, and corners it on Node3.
+    // On the host's board (Node1 and Node3 each joined to Node2, Node4 and Node6; Node5 blocked;
+    // player on Node1, killer on Node3): the player blocks Node1, moves to Node2 (the killer flees
+    // to Node6), then to Node3, which corners the killer on Node6.
     private static readonly string[] Chase =
     {
-        "click Board/Node2", "wait 1.5", "click Blockage",
-        "click Board/Node1", "wait 1.5", "click Board/Node4", "wait 1.5", "click Board/Node3", "wait 4.5"
+        "click Blockage", "click Board/Node2", "wait 1.5",
+        "click Board/Node3", "wait 1.5", "click Board/Node6", "wait 4.5"
     };
 
     // A profile with chapter 1's first `done` levels done, the chapter screen, the case opened
@@ -40,19 +41,13 @@ public class MiniGameTests
         Assert.Equal("Node1", game.Player.CurrentNode.name);
         Assert.Equal("Node3", game.Killer.CurrentNode.name);
 
-        HostFixture.Run("click Board/Node3", "click Board/Node2", "click Board/Node4");
+        // Node3 is no neighbour of Node1; Node4 is, but the player is still moving.
+        HostFixture.Run("click Board/Node3", Chase[0], Chase[1], "click Board/Node4");
         Assert.NotEqual(At("Node1"), game.Player.transform.position);
         Assert.NotEqual(At("Node2"), game.Player.transform.position);
-        HostFixture.Run("wait 1.5");
-        Assert.Equal(At("Node2"), game.Player.transform.position);
-        // Node2 (the player's) and Node5 (blocked) are closed to the killer.
-        Assert.Equal("Node4", game.Killer.CurrentNode.name);
-
-        HostFixture.Run(Chase.Skip(2).Take(5).ToArray());
-        Assert.True(GameObject.Find("Board/Node2").GetComponent<MiniGameNode>().Blocked);
+        Assert.True(GameObject.Find("Board/Node1").GetComponent<MiniGameNode>().Blocked);
         Assert.Equal("x0", game.PlaceBlockButtonTextCount.text);
-        Assert.Equal("Node3", game.Killer.CurrentNode.name);
-        HostFixture.Run(Chase.Skip(7).ToArray());
+        HostFixture.Run(Chase.Skip(2).ToArray());
 
         Assert.True(MiniGameManager.KillerJailed);
         Assert.NotNull(GameObject.Find("EffectJail(Clone)"));
@@ -69,16 +64,16 @@ public class MiniGameTests
     public void TheKillerFleesToItsFarthestOpenNeighbourOrStays()
     {
         MiniGameManager game = Open(1, 0);
-        game.CurrentTurn = MiniGame.Type.KILLER;
-        HostFixture.Run("wait 1");
-        // Node2 is nearer the player on Node1; Node5 is farther but blocked.
-        Assert.Equal("Node4", game.Killer.CurrentNode.name);
+        HostFixture.Run(Chase.Take(3).ToArray());
+        // The killer's open neighbours (not the player's Node2, not the blocked Node5): Node4 and
+        // the farther Node6.
+        Assert.True(Vector2.Distance(At("Node6"), At("Node2")) > Vector2.Distance(At("Node4"), At("Node2")));
+        Assert.Equal("Node6", game.Killer.CurrentNode.name);
 
-        GameObject.Find("Board/Node3").GetComponent<MiniGameNode>().Blocked = true;
-        game.CurrentTurn = MiniGame.Type.KILLER;
-        HostFixture.Run("wait 1");
-        // Its only other neighbour is the player's node: it stays and the turn comes back.
-        Assert.Equal("Node4", game.Killer.CurrentNode.name);
+        HostFixture.Run(Chase.Skip(3).Take(2).ToArray());
+        // Node6's neighbours are the blocked Node1 and the player's Node3: it stays and the turn
+        // comes back.
+        Assert.Equal("Node6", game.Killer.CurrentNode.name);
         Assert.Equal(MiniGame.Type.PLAYER, game.CurrentTurn);
     }
 

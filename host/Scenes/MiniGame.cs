@@ -19,13 +19,14 @@ namespace Host
             _effectJail.AddComponent<ParticleSystem>();
         }
 
-        // One small board for every chapter: a ring Node1-Node2-Node3-Node4 (player starts on
-        // Node1, killer on Node3) and Node5, blocked, off Node3.
+        // One small board for every chapter: Node1 (the player's start) and Node3 (the killer's)
+        // are each joined to Node2, Node4 and Node6; Node5, blocked, is off Node3. After any first
+        // move the killer has two open ways at different distances; only the blockage corners it.
         private static GameObject MakeBoard()
         {
             GameObject board = Build.NewPrefab("Board", false);
             board.AddComponent<MiniGameBoard>();
-            Vector2[] spots = { new(700, 300), new(1100, 300), new(1100, 700), new(600, 800), new(1400, 900) };
+            Vector2[] spots = { new(700, 300), new(1100, 300), new(1100, 700), new(600, 800), new(1400, 900), new(300, 1000) };
             var nodes = new MiniGameNode[spots.Length];
             for (int i = 0; i < spots.Length; i++)
             {
@@ -39,7 +40,7 @@ namespace Host
             nodes[2].StartPoint = true;
             nodes[2].PlayerType = MiniGame.Type.KILLER;
             nodes[4].Blocked = true;
-            int[,] paths = { { 0, 1 }, { 1, 2 }, { 2, 3 }, { 3, 0 }, { 2, 4 } };
+            int[,] paths = { { 0, 1 }, { 1, 2 }, { 2, 3 }, { 3, 0 }, { 2, 4 }, { 0, 5 }, { 5, 2 } };
             for (int i = 0; i < paths.GetLength(0); i++)
             {
                 nodes[paths[i, 0]].EnabledPath.Add(nodes[paths[i, 1]].gameObject);
