@@ -1,7 +1,6 @@
 // Builders of 04CutScene, 11LevelCutScene and 10GameEnding: the story pages and the ending.
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.Video;
@@ -43,7 +42,6 @@ namespace Host
             GameObject bookObject = Build.NewUi("Book", canvas, 0, 0, 1400, 800);
             BookPro book = bookObject.AddComponent<BookPro>();
             AutoFlip flip = bookObject.AddComponent<AutoFlip>();
-            flip.Book = book;
             Build.NewUi("RightHotSpot", bookObject.transform, 350, 0, 700, 800);
             GameObject sequence = Build.NewObject("LevelCutScene");
             sequence.AddComponent<AudioSource>();
@@ -76,7 +74,6 @@ namespace Host
         private static Transform NewScene()
         {
             Build.NewCamera();
-            Build.NewObject("EventSystem").AddComponent<EventSystem>();
             return Build.NewCanvas("Canvas");
         }
 

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum Ease { Unset, Linear, InCubic, OutExpo, OutQuint, OutBack }
+    public enum Ease { InCubic, OutExpo, OutQuint, OutBack }
 
     public enum LoopType { Restart, Yoyo }
 

@@ -22,7 +22,6 @@ namespace DarkTonic.MasterAudio
         private static readonly List<PlaylistController> _instances = new List<PlaylistController>();
         public float PlaylistVolume = 1f;
         public string CurrentPlaylistName;
-        public bool IsPlaying;
 
         public static List<PlaylistController> Instances
         {
@@ -47,17 +46,14 @@ namespace DarkTonic.MasterAudio
         public void ChangePlaylist(string playlistName, bool playFirstClip = true)
         {
             CurrentPlaylistName = playlistName;
-            IsPlaying = playFirstClip;
         }
 
         public void StopPlaylist(bool onlyFadingClip = false)
         {
-            IsPlaying = false;
         }
 
         public void PlayNextSong()
         {
-            IsPlaying = true;
         }
     }
 

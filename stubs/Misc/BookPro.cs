@@ -8,14 +8,9 @@ public class BookPro : MonoBehaviour
 
 public class AutoFlip : MonoBehaviour
 {
-    public BookPro Book; // the host wires the book; else the one on this object
-
+    // Turns the book on this object.
     public void FlipRightPage()
     {
-        BookPro book = Book ? Book : GetComponent<BookPro>();
-        if (book)
-        {
-            book.CurrentPaper++;
-        }
+        GetComponent<BookPro>().CurrentPaper++;
     }
 }

@@ -29,35 +29,19 @@ namespace TMPro
     public class TMP_InputField : Selectable, IPointerClickHandler
     {
         [Serializable]
-        public class OnChangeEvent : UnityEvent<string>
-        {
-        }
-
-        [Serializable]
         public class SubmitEvent : UnityEvent<string>
         {
         }
 
         [SerializeField] private string _text = "";
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
         public SubmitEvent onEndEdit = new SubmitEvent();
-        public SubmitEvent onSubmit = new SubmitEvent();
 
         public bool isFocused { get; private set; }
 
         public string text
         {
             get => _text;
-            set
-            {
-                string v = value ?? "";
-                if (_text == v)
-                {
-                    return;
-                }
-                _text = v;
-                onValueChanged.Invoke(v);
-            }
+            set => _text = value ?? "";
         }
 
         public void ActivateInputField()
@@ -102,7 +86,6 @@ namespace TMPro
             if (isFocused && (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter)))
             {
                 DeactivateInputField();
-                onSubmit.Invoke(_text);
             }
         }
     }

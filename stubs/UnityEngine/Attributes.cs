@@ -52,12 +52,8 @@ namespace UnityEngine
 namespace UnityEngine.Serialization
 {
     // Named only by a using directive.
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class FormerlySerializedAsAttribute : Attribute
     {
-        public FormerlySerializedAsAttribute(string oldName)
-        {
-        }
     }
 }
 

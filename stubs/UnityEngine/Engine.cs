@@ -15,7 +15,7 @@ namespace UnityEngine
         {
             public MonoBehaviour Owner;
             public string Method;
-            public float Due, Repeat;
+            public float Due;
         }
 
         internal static readonly List<GameObject> Roots = new List<GameObject>();
@@ -682,11 +682,7 @@ namespace UnityEngine
             {
                 if (Invokes.Contains(call) && Time.Reached(call.Due))
                 {
-                    call.Due += call.Repeat;
-                    if (call.Repeat <= 0f)
-                    {
-                        Invokes.Remove(call);
-                    }
+                    Invokes.Remove(call);
                     Call(call.Owner, call.Method);
                 }
             }

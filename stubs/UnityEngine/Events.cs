@@ -9,7 +9,7 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     // The first _persistent calls were wired as a scene file would (by a builder, or before play): as Unity's
-    // persistent listeners they run first, outlive RemoveListener and RemoveAllListeners, and Instantiate copies them.
+    // persistent listeners they run first, outlive RemoveAllListeners, and Instantiate copies them.
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> _calls = new List<Delegate>();
@@ -18,17 +18,6 @@ namespace UnityEngine.Events
         internal void Add(Delegate call)
         {
             _calls.Insert(Engine.Playing && !Engine.Building ? _calls.Count : _persistent++, call);
-        }
-
-        internal void Remove(Delegate call)
-        {
-            for (int i = _calls.Count - 1; i >= _persistent; i--)
-            {
-                if (_calls[i].Equals(call))
-                {
-                    _calls.RemoveAt(i);
-                }
-            }
         }
 
         public void RemoveAllListeners() => _calls.RemoveRange(_persistent, _calls.Count - _persistent);
@@ -41,7 +30,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
 
         public void Invoke()
         {
@@ -59,7 +47,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
 
         public void Invoke(T0 arg0)
         {

@@ -5,12 +5,7 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, KeypadEnter = 271, UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        Mouse0 = 323, Mouse1, Mouse2
+        Return = 13, Escape = 27, Alpha1 = 49, P = 112, W = 119, KeypadEnter = 271
     }
 
     public static class Input
@@ -26,7 +21,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => button >= 0 && button < 3 && _down[button];
         public static bool GetMouseButtonUp(int button) => button >= 0 && button < 3 && _up[button];
         public static bool GetKeyDown(KeyCode key) => _keys.Contains(key);
-        public static bool GetKey(KeyCode key) => _keys.Contains(key);
 
         internal static void SetButton(int button, bool down)
         {

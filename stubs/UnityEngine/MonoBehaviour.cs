@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine (Unity engine): MonoBehaviour, coroutines and yield instructions, Time.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
@@ -48,32 +47,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            Engine.Invokes.Add(new Engine.InvokeCall { Owner = this, Method = methodName, Due = Time.time + time, Repeat = -1f });
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Engine.Invokes.Add(new Engine.InvokeCall { Owner = this, Method = methodName, Due = Time.time + time, Repeat = repeatRate });
-        }
-
-        public void CancelInvoke()
-        {
-            Engine.Invokes.RemoveAll(i => i.Owner == (object)this);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Engine.Invokes.RemoveAll(i => i.Owner == (object)this && i.Method == methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return Engine.Invokes.Exists(i => i.Owner == (object)this);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Engine.Invokes.Exists(i => i.Owner == (object)this && i.Method == methodName);
+            Engine.Invokes.Add(new Engine.InvokeCall { Owner = this, Method = methodName, Due = Time.time + time });
         }
     }
 
@@ -105,63 +79,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction
     {
-    }
-
-    // Yielded as a nested enumerator: waits while keepWaiting.
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-
-        public bool MoveNext()
-        {
-            return keepWaiting;
-        }
-
-        public virtual void Reset()
-        {
-        }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float _until = -1f;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-        }
-
-        public float waitTime { get; set; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (_until < 0f)
-                {
-                    _until = Time.realtimeSinceStartup + waitTime;
-                }
-                if (Time.realtimeSinceStartup < _until)
-                {
-                    return true;
-                }
-                _until = -1f;
-                return false;
-            }
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> _predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            _predicate = predicate;
-        }
-
-        public override bool keepWaiting => !_predicate();
     }
 
     public static class Time

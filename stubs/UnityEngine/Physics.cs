@@ -26,7 +26,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
 
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
@@ -47,7 +46,7 @@ namespace UnityEngine
                     best = c;
                 }
             }
-            return new RaycastHit2D { collider = best, point = origin };
+            return new RaycastHit2D { collider = best };
         }
     }
 
@@ -98,7 +97,6 @@ namespace UnityEngine
         public float aspect => (float)Screen.width / Screen.height;
 
         public Vector3 ScreenToWorldPoint(Vector3 position) => position;
-        public Vector3 WorldToScreenPoint(Vector3 position) => position;
         public Ray ScreenPointToRay(Vector3 position) => new Ray(position, Vector3.forward);
     }
 

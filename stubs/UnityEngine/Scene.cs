@@ -11,7 +11,6 @@ namespace UnityEngine
 
         public bool allowSceneActivation { get; set; } = true;
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0.9f;
     }
 }
 

@@ -10,7 +10,7 @@ namespace UnityEngine
         Self
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> _children = new List<Transform>();
         internal Transform _parent;
@@ -44,12 +44,6 @@ namespace UnityEngine
         {
             get { return localRotation.eulerAngles; }
             set { localRotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         public Vector3 TransformPoint(Vector3 p) => position + Vector3.Scale(lossyScale, p);
@@ -93,8 +87,6 @@ namespace UnityEngine
         IList Siblings => _parent != null ? (IList)_parent._children : Engine.Roots;
         object Self => _parent != null ? this : (object)gameObject;
 
-        public int GetSiblingIndex() => Siblings.IndexOf(Self);
-
         public void SetSiblingIndex(int index)
         {
             IList list = Siblings;
@@ -134,8 +126,6 @@ namespace UnityEngine
         {
             position += relativeTo == Space.Self ? rotation * translation : translation;
         }
-
-        public IEnumerator GetEnumerator() => _children.ToArray().GetEnumerator();
     }
 
     public class RectTransform : Transform
@@ -144,7 +134,6 @@ namespace UnityEngine
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-        public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 
         // The local x and y.
         public Vector2 anchoredPosition

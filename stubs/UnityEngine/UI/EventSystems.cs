@@ -9,7 +9,6 @@ namespace UnityEngine.EventSystems
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
@@ -43,11 +42,8 @@ namespace UnityEngine.EventSystems
         }
 
         public InputButton button { get; set; }
-        public Vector2 position { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
-        public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
-        public int clickCount { get; set; }
     }
 
     // Base of the UI components: lifecycle methods a subclass can override and call.
@@ -88,9 +84,6 @@ namespace UnityEngine.EventSystems
 
         public static EventSystem current { get; set; }
 
-        public GameObject currentSelectedGameObject => _state.Selected;
-        public bool alreadySelecting => _state.Selecting;
-
         internal static SelectionState Selection => current != null ? current._state : s_fallback;
 
         protected override void OnEnable()
@@ -113,11 +106,6 @@ namespace UnityEngine.EventSystems
         public void SetSelectedGameObject(GameObject selected)
         {
             _state.Set(selected, new BaseEventData(this));
-        }
-
-        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
-        {
-            _state.Set(selected, pointer);
         }
 
         internal class SelectionState
@@ -158,25 +146,10 @@ namespace UnityEngine.EventSystems
     {
         PointerEnter,
         PointerExit,
-        PointerDown,
-        PointerUp,
-        PointerClick,
-        Drag,
-        Drop,
-        Scroll,
-        UpdateSelected,
-        Select,
-        Deselect,
-        Move,
-        InitializePotentialDrag,
-        BeginDrag,
-        EndDrag,
-        Submit,
-        Cancel
+        PointerClick
     }
 
-    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler,
-        IPointerUpHandler, IPointerClickHandler, ISelectHandler, IDeselectHandler
+    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerClickHandler
     {
         [Serializable]
         public class TriggerEvent : UnityEvent<BaseEventData>
@@ -211,11 +184,7 @@ namespace UnityEngine.EventSystems
 
         public virtual void OnPointerEnter(PointerEventData eventData) => Execute(EventTriggerType.PointerEnter, eventData);
         public virtual void OnPointerExit(PointerEventData eventData) => Execute(EventTriggerType.PointerExit, eventData);
-        public virtual void OnPointerDown(PointerEventData eventData) => Execute(EventTriggerType.PointerDown, eventData);
-        public virtual void OnPointerUp(PointerEventData eventData) => Execute(EventTriggerType.PointerUp, eventData);
         public virtual void OnPointerClick(PointerEventData eventData) => Execute(EventTriggerType.PointerClick, eventData);
-        public virtual void OnSelect(BaseEventData eventData) => Execute(EventTriggerType.Select, eventData);
-        public virtual void OnDeselect(BaseEventData eventData) => Execute(EventTriggerType.Deselect, eventData);
     }
 
     // Sends an event through the handler interfaces of the active, enabled components of an object.
@@ -309,14 +278,11 @@ namespace UnityEngine.EventSystems
             return new PointerEventData(EventSystem.current)
             {
                 button = button,
-                position = go.transform.position,
-                pointerCurrentRaycast = new RaycastResult { gameObject = go },
-                pointerEnter = go,
-                clickCount = 1
+                pointerCurrentRaycast = new RaycastResult { gameObject = go }
             };
         }
 
-        // Pointer down (a selection change deselects; a Selectable selects itself), up, then click.
+        // Pointer down (a selection change deselects; a Selectable selects itself), then click.
         public static void Click(GameObject go, PointerEventData.InputButton button)
         {
             if (!UIEvents.Reachable(go))
@@ -332,7 +298,6 @@ namespace UnityEngine.EventSystems
             GameObject pressed = UIEvents.ExecuteHierarchy<IPointerDownHandler>(go, h => h.OnPointerDown(data));
             GameObject clickHandler = UIEvents.GetEventHandler<IPointerClickHandler>(go);
             data.pointerPress = pressed != null ? pressed : clickHandler;
-            UIEvents.Execute<IPointerUpHandler>(data.pointerPress, h => h.OnPointerUp(data));
             if (clickHandler != null && data.pointerPress == clickHandler)
             {
                 UIEvents.Execute<IPointerClickHandler>(clickHandler, h => h.OnPointerClick(data));
@@ -379,7 +344,6 @@ namespace UnityEngine.EventSystems
                 return;
             }
             PointerEventData data = Data(go, PointerEventData.InputButton.Left);
-            data.pointerEnter = null;
             for (Transform t = go.transform; t != null; t = t.parent)
             {
                 s_hovered.Remove(t.gameObject);

@@ -43,7 +43,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] private Color _color = Color.white;
-        public bool raycastTarget = true;
 
         public virtual Color color
         {
