@@ -6,13 +6,11 @@ using UnityEngine;
 /// </summary>
 public class TokenParticles : MonoBehaviour
 {
-    public float Duration = 1f;
-
     public void Setup(float tileSize, Transform canvas, Vector3 destination)
     {
         transform.SetParent(canvas, true);
         transform.localScale = Vector3.one * (tileSize / 32f);
-        Tween.ValueTo(gameObject, transform.position, destination, Duration,
+        Tween.ValueTo(gameObject, transform.position, destination, 1f,
             position => transform.position = position, () => Destroy(gameObject));
     }
 }

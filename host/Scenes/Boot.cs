@@ -35,8 +35,7 @@ namespace Host
         private static void SplashDev()
         {
             Build.NewCamera();
-            Splash splash = NewSplash(Scenes.PreReset);
-            Build.NewImage("LogoDev", splash.transform, "logo_dev", 0, 0, 512, 256);
+            NewSplash(Scenes.PreReset);
         }
 
         private static void PreReset()
@@ -52,12 +51,10 @@ namespace Host
         }
 
         // Splash puts the publisher image (LogoPub) under its own object, so it sits on a canvas.
-        private static Splash NewSplash(string nextScene)
+        private static void NewSplash(string nextScene)
         {
             Transform canvas = Build.NewCanvas("Canvas");
-            Splash splash = Build.NewUi("Splash", canvas, 0, 0, Screen.width, Screen.height).AddComponent<Splash>();
-            splash.NextScene = nextScene;
-            return splash;
+            Build.NewUi("Splash", canvas, 0, 0, Screen.width, Screen.height).AddComponent<Splash>().NextScene = nextScene;
         }
     }
 }

@@ -51,7 +51,6 @@ namespace Host
         private static void Make()
         {
             Build.NewCamera().gameObject.AddComponent<PixelPerfect>();
-            Build.NewObject("EventSystem").AddComponent<EventSystem>();
             LevelLoader loader = MakeLevelLoader();
             GameObject gmObject = Build.NewObject("GameManager");
             gmObject.tag = Tags.GAMEMANAGER;

@@ -26,7 +26,6 @@ namespace Host
             Build.NewObject("WindowManager").AddComponent<MicroUIWindowManager>();
 
             Transform canvas = Build.NewCanvas("Canvas");
-            Build.NewImage("Background", canvas, "main_background", 0, 0, Screen.width, Screen.height);
             Image shine = Build.NewImage("Shine", canvas, "main_shine", 0, 200, 600, 200);
             MainScreenShineEffect shineEffect = shine.gameObject.AddComponent<MainScreenShineEffect>();
             shineEffect.ShineImage = shine;

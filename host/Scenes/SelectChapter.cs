@@ -37,7 +37,6 @@ namespace Host
         private static void Make()
         {
             Build.NewCamera();
-            Build.NewObject("EventSystem").AddComponent<EventSystem>();
             // A root of its own: it keeps itself across loads.
             Build.NewObject("ChapterManager").AddComponent<ChapterManager>();
             Transform canvas = Build.NewCanvas("Canvas");
