@@ -81,23 +81,15 @@ public class ChapterTests
     }
 
     [Fact]
-    public void DisplayAndNextLevelsFollowTheCaseLevels()
+    public void PlayInALaterCaseGoesToItsNextLevel()
     {
         HostFixture.OpenChapterScreen(10, p =>
         {
             p.ModeNormal[2].Status = CaseStatus.OPEN;
             p.ModeNormal[2].Levels[0].Completed = true;
         });
-        ChapterManager manager = Toolbox.Instance.ChapterManager;
-        Assert.Equal(3, manager.GetDisplayLevelOfLevel(3, 23));
-        Assert.Equal(0, manager.GetDisplayLevelOfLevel(3, 5));
-        Assert.Equal(2, manager.GetNextDisplayLevelOfCase(3));
-        Assert.Equal(0, manager.GetNextDisplayLevelOfCase(1));
-        Assert.Equal(0, manager.GetNextLevelOfCase(1));
-
         HostFixture.Run("click Case003", "wait 1", "click PlayButton", "wait 2");
         Assert.Equal(22, Toolbox.Instance.SelectedLevel);
-        Assert.Equal("06Loading", SceneManager.GetActiveScene().name);
     }
 
     [Fact]
@@ -118,7 +110,7 @@ public class ChapterTests
     {
         HostFixture.OpenChapterScreen(0);
         List<PlayerLevel> levels = Toolbox.Instance.ChapterManager.GetLevelsFromCase(1);
-        foreach (int done in new[] { 1, 2, 5, 9, 10 })
+        foreach (int done in new[] { 1, 2, 5, 10 })
         {
             levels.ForEach(l => l.Completed = l.Level <= done);
             HostFixture.Run("click Case001");

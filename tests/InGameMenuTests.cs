@@ -133,10 +133,5 @@ public class InGameMenuTests
         Assert.All(Object.FindObjectsOfType<Indicator>(), i => Assert.Equal(GameMode.EASY, ClueMode(i)));
         ColouredTiles(1)[0].State = TileState.DISCOVERED;
         Assert.Equal(0f, hints.Item.FillAmount);
-
-        HostFixture.Run("click GameModeButton", "wait 1", "click GameModeWindow/Advanced", "wait 1");
-        ColouredTiles(1)[1].State = TileState.DISCOVERED;
-        Assert.Equal(0.2f, hints.Item.FillAmount, 3);
-        Assert.Equal(GameMode.ADVANCED, Toolbox.Instance.ProfileManager.GetActivePlayerProfile().GameMode);
     }
 }

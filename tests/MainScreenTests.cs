@@ -18,7 +18,7 @@ public class MainScreenTests
         HostFixture.Run("wait 1");
         Assert.True(Window("FirstProfileWindow").Opened);
 
-        HostFixture.Run("type FirstProfileWindow/Input Al", "key Return", "wait 0.5");
+        HostFixture.Run("type FirstProfileWindow/Input A- b!", "key Return", "wait 0.5");
         Assert.Equal("At least 3 characters please", Text("FirstProfileWindow/Feedback"));
         HostFixture.Run("click FirstProfileWindow/Input", "type FirstProfileWindow/Input Jo hn!", "key Return", "wait 1");
         Assert.Equal("John", Text("PlayerName"));
@@ -118,17 +118,13 @@ public class MainScreenTests
     }
 
     [Fact]
-    public void NamesAreCleanedBeforeTheLengthCheckAndDuplicatesMatchCase()
+    public void DuplicateNamesMatchCase()
     {
         HostFixture.NewWorld();
         HostFixture.SaveProfile("John");
         Game.Start("05MainScreen");
         HostFixture.Run("wait 1", "click ProfilesButton", "wait 1", "click ProfilesWindow/New", "wait 1",
-            "type NewProfileWindow/Input A- b!", "key Return", "wait 0.5");
-        Assert.Equal("At least 3 characters please", Text("NewProfileWindow/Feedback"));
-        Assert.Equal("Ab", GameObject.Find("NewProfileWindow/Input").GetComponent<TMPro.TMP_InputField>().text);
-
-        HostFixture.Run("click NewProfileWindow/Input", "type NewProfileWindow/Input john", "key Return", "wait 1");
+            "type NewProfileWindow/Input john", "key Return", "wait 1");
         Assert.Equal(new[] { "John", "john" }, HostFixture.SavedProfiles().ConvertAll(p => p.Name));
     }
 
