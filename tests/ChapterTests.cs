@@ -45,7 +45,11 @@ public class ChapterTests
     [Fact]
     public void CaseListSolvesReopensAndPlaysACase()
     {
-        HostFixture.OpenChapterScreen(3, p => p.ModeNormal[1].Status = CaseStatus.OPEN);
+        HostFixture.OpenChapterScreen(3, p =>
+        {
+            p.ModeNormal[1].Status = CaseStatus.OPEN;
+            p.ModeNormal[1].Levels[0].Completed = true;
+        });
         Assert.Equal(new[] { "Case 1:\nChapter", "28%" }, Game.Show("Case001"));
         Assert.False(GameObject.Find("Case003").GetComponent<Button>().interactable);
 
@@ -62,11 +66,12 @@ public class ChapterTests
         Assert.True(feet[2].Completed && !feet[3].Completed && feet[3].GlobalLevel == 4);
         HostFixture.Run("click Foot2");
         Assert.Equal(new[] { "1 - 2" }, Game.Show("LevelSelectDisplay"));
-        // A replay chosen in case 1 is not kept when case 2 opens: Play starts case 2's next level.
+        // A replay chosen in case 1 is not kept when case 2 opens: Play starts case 2's next level,
+        // its first not done.
         HostFixture.Run("click BackButton", "wait 1", "click Case002", "wait 1");
         Assert.False(Active("LevelSelectDisplay"));
         HostFixture.Run("click PlayButton", "wait 2");
-        Assert.Equal(11, Toolbox.Instance.SelectedLevel);
+        Assert.Equal(12, Toolbox.Instance.SelectedLevel);
         Assert.Equal("06Loading", SceneManager.GetActiveScene().name);
     }
 
@@ -81,18 +86,6 @@ public class ChapterTests
         Assert.StartsWith("Good work, detective.", Game.Show("FeedbackDialog")[0]);
         Assert.False(details.PlayButton.gameObject.activeSelf);
         Assert.False(Toolbox.Instance.LevelFeedback.Active);
-    }
-
-    [Fact]
-    public void PlayInALaterCaseGoesToItsNextLevel()
-    {
-        HostFixture.OpenChapterScreen(10, p =>
-        {
-            p.ModeNormal[2].Status = CaseStatus.OPEN;
-            p.ModeNormal[2].Levels[0].Completed = true;
-        });
-        HostFixture.Run("click Case003", "wait 1", "click PlayButton", "wait 2");
-        Assert.Equal(22, Toolbox.Instance.SelectedLevel);
     }
 
     [Fact]

@@ -21,7 +21,6 @@ namespace DarkTonic.MasterAudio
     {
         private static readonly List<PlaylistController> _instances = new List<PlaylistController>();
         public float PlaylistVolume = 1f;
-        public string CurrentPlaylistName;
 
         public static List<PlaylistController> Instances
         {
@@ -45,7 +44,6 @@ namespace DarkTonic.MasterAudio
 
         public void ChangePlaylist(string playlistName, bool playFirstClip = true)
         {
-            CurrentPlaylistName = playlistName;
         }
 
         public void StopPlaylist(bool onlyFadingClip = false)

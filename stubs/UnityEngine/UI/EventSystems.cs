@@ -103,11 +103,6 @@ namespace UnityEngine.EventSystems
             base.OnDisable();
         }
 
-        public void SetSelectedGameObject(GameObject selected)
-        {
-            _state.Set(selected, new BaseEventData(this));
-        }
-
         internal class SelectionState
         {
             public GameObject Selected;
@@ -145,11 +140,10 @@ namespace UnityEngine.EventSystems
     public enum EventTriggerType
     {
         PointerEnter,
-        PointerExit,
-        PointerClick
+        PointerExit
     }
 
-    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerClickHandler
+    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
     {
         [Serializable]
         public class TriggerEvent : UnityEvent<BaseEventData>
@@ -159,7 +153,7 @@ namespace UnityEngine.EventSystems
         [Serializable]
         public class Entry
         {
-            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public EventTriggerType eventID;
             public TriggerEvent callback = new TriggerEvent();
         }
 
@@ -184,7 +178,6 @@ namespace UnityEngine.EventSystems
 
         public virtual void OnPointerEnter(PointerEventData eventData) => Execute(EventTriggerType.PointerEnter, eventData);
         public virtual void OnPointerExit(PointerEventData eventData) => Execute(EventTriggerType.PointerExit, eventData);
-        public virtual void OnPointerClick(PointerEventData eventData) => Execute(EventTriggerType.PointerClick, eventData);
     }
 
     // Sends an event through the handler interfaces of the active, enabled components of an object.
