@@ -30,10 +30,11 @@ namespace UnityEngine.UI.Extensions
         // Wherever the content was moved from, a new page is announced.
         private void Update()
         {
-            if (CurrentPage != _page)
+            int page = CurrentPage;
+            if (page != _page)
             {
-                _page = CurrentPage;
-                onPageChange?.Invoke(_page);
+                _page = page;
+                onPageChange?.Invoke(page);
             }
         }
 
