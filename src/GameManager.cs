@@ -561,8 +561,8 @@ public class GameManager : MonoBehaviour
         if (!TutorialDisplayed)
         {
             if (!GameStarted) GameStart();
-            if (!GameStarted) return;
         }
+        if (!GameStarted) return;
 
         // The win is checked before the loss, so a last correct tile wins even on the same frame
         // that Mistakes drops below zero.
@@ -659,9 +659,7 @@ public class GameManager : MonoBehaviour
         
 
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-        // The third argument of Raycast is distance, so this layer mask is being passed as the ray
-        // length, and no layer filter is applied.
-        RaycastHit2D hitHighlight = Physics2D.Raycast(ray.origin, ray.direction, (1 << LayerMask.NameToLayer("Tile") | 1 << LayerMask.NameToLayer("UI")));
+        RaycastHit2D hitHighlight = Physics2D.Raycast(ray.origin, ray.direction, 1000f, (1 << LayerMask.NameToLayer("Tile") | 1 << LayerMask.NameToLayer("UI")));
         if (hitHighlight.collider != null)
         {
             if (hitHighlight.collider.tag == Tags.TILE)
@@ -1603,8 +1601,8 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Start calls this before SetupGame fills AllIndicators, so there the loop finds no
-    /// indicators.
+    /// Start calls this after SetupGame has filled AllIndicators, since LevelLoader starts before
+    /// GameManager.
     /// </summary>
     public void GetGameMode()
     {

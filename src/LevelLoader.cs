@@ -122,7 +122,7 @@ public class LevelLoader : MonoBehaviour {
 			string line = lines[i];
 			// The first line is a header and is skipped, as are blank lines, so m holds one entry
 			// per board row in file order.
-			if(i == 0 || line == "")
+			if(i == 0 || RemoveLineEndings(line) == "")
 				continue;
 			// A row line must contain '='; everything after the first '=' is the comma-separated
 			// row, and a line without it throws here.

@@ -109,6 +109,7 @@ public class ReplayLevelButton : Button
 
     public void ForceReset()
     {
+        _overEffectCanvasGroup.DOKill();
         _overEffectCanvasGroup.alpha        = 0;
         _anim                               = false;
     }

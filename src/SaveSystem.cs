@@ -48,6 +48,7 @@ public class SaveSystem
     public static void SaveToDisk(string content, SaveLine line = SaveLine.Game)
     {
         Debug.Log("SaveToDisk ... ");
+        CreateFile();
         List<string> lines = new List<string>(File.ReadAllLines(FullFilePath));
         if (lines.Count > 0)
         {
@@ -71,6 +72,7 @@ public class SaveSystem
     /// </summary>
     public static string LoadFromDisk(SaveLine line = SaveLine.Game)
     {
+        CreateFile();
         string[] lines = File.ReadAllLines(FullFilePath);
         for (int i = 0; i < lines.Length; i++)
         {

@@ -38,8 +38,8 @@ public class TextTypeWritter : MonoBehaviour {
         // Each character waits for the same share of two seconds, so any text takes about two
         // seconds to type out; an empty text would divide by zero.
         _interval = 2f / _fulltext.Length;
-        // A second call while typing is running starts another coroutine, while the first one
-        // keeps going on the shared _index.
+        // A second call while typing is running stops the first one, which shares _index.
+        StopCoroutine("Animate");
         StartCoroutine("Animate");
     }
 

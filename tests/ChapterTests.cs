@@ -64,6 +64,9 @@ public class ChapterTests
         Assert.Equal(new[] { "1:02" }, Game.Show("BestTimeTooltip"));
         FootprintLevel[] feet = UnityEngine.Object.FindObjectOfType<CaseDetails>().FootPrintScripts;
         Assert.True(feet[2].Completed && !feet[3].Completed && feet[3].GlobalLevel == 4);
+        // Left before its highlight has faded in, an unselected footprint loses it.
+        HostFixture.Run("hover Foot1", "wait 0.5");
+        Assert.Equal(0f, GameObject.Find("Foot2/Over").GetComponent<CanvasGroup>().alpha);
         HostFixture.Run("click Foot2");
         Assert.Equal(new[] { "1 - 2" }, Game.Show("LevelSelectDisplay"));
         // A replay chosen in case 1 is not kept when case 2 opens: Play starts case 2's next level,

@@ -94,7 +94,9 @@ public class InGameTests
     [Fact]
     public void TheLevelFileGivesColourOrderClueGroupsAndBlockedEmptyLines()
     {
-        GameManager gm = HostFixture.PlayLevel(2, 1);
+        // Windows line endings, with a blank line after each line.
+        string file = Path.Combine(Application.streamingAssetsPath, "levels", "002.txt");
+        GameManager gm = HostFixture.PlayLevel(2, 1, null, () => File.WriteAllText(file, File.ReadAllText(file).Replace("\n", "\r\n\r\n")));
         Color32[] palette = gm.BoardColors;
         Assert.Equal(new[] { palette[2], palette[0], palette[1] }, gm.Board.Select(b => b.BoardColor));
         // Column 10 of colour A: rows 4-5, then 7, 9, 11 and 13.

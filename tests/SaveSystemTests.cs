@@ -28,5 +28,9 @@ public class SaveSystemTests
         Assert.Equal("new records", SaveSystem.LoadFromDisk(SaveSystem.SaveLine.Records));
         Assert.Equal("game", SaveSystem.LoadFromDisk());
         Assert.Null(SaveSystem.LoadFromDisk(SaveSystem.SaveLine.InfoBuild));
+
+        SaveSystem.DeleteFromDisk();
+        SaveSystem.SaveToDisk("new game");
+        Assert.Equal("new game", SaveSystem.LoadFromDisk());
     }
 }

@@ -178,7 +178,7 @@ public class MicroUIProfileManager : MonoBehaviour
     /// </summary>
     public List<PlayerLevel> GetLevelsFromChapter(int chapterNumber)
     {
-        PlayerProfile playerProfile = null;
+        PlayerProfile playerProfile = GetActivePlayerProfile();
         for (int i = 0; i < Profiles.Count; i++)
         {
             if (Profiles[i].Active)
