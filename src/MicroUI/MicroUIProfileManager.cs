@@ -179,15 +179,6 @@ public class MicroUIProfileManager : MonoBehaviour
     public List<PlayerLevel> GetLevelsFromChapter(int chapterNumber)
     {
         PlayerProfile playerProfile = GetActivePlayerProfile();
-        for (int i = 0; i < Profiles.Count; i++)
-        {
-            if (Profiles[i].Active)
-            {
-                playerProfile = Profiles[i];
-                break;
-            }
-        }
-        
         List<PlayerChapter> chapters = playerProfile.ModeNormal;
 
         for(int i=0;i<chapters.Count;i++)
