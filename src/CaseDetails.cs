@@ -48,12 +48,12 @@ public class CaseDetails : MonoBehaviour {
         FeedbackDialog.anchoredPosition = new Vector2(0f, -400f);
         // The feedback state is cleared after one use so the dialog does not reappear on the next
         // visit to this scene.
-        if (CSingleton<Toolbox>.Instance.LevelFeedback.Active)
+        if (Toolbox.Instance.LevelFeedback.Active)
         {
             SetDialogFeedback();
-            CSingleton<Toolbox>.Instance.LevelFeedback.Active = false;
-            CSingleton<Toolbox>.Instance.LevelFeedback.CaseNumber = 0;
-            CSingleton<Toolbox>.Instance.LevelFeedback.GlobalLevel = 0;
+            Toolbox.Instance.LevelFeedback.Active = false;
+            Toolbox.Instance.LevelFeedback.CaseNumber = 0;
+            Toolbox.Instance.LevelFeedback.GlobalLevel = 0;
         }
     }
 
@@ -83,7 +83,7 @@ public class CaseDetails : MonoBehaviour {
     public void SetCase(int caseNumber)
     {
         UpdateTextComponent(caseNumber);
-        CSingleton<Toolbox>.Instance.SelectedLevelIsReplay = false;
+        Toolbox.Instance.SelectedLevelIsReplay = false;
         List<PlayerLevel> levels = _cm.GetLevelsFromCase(caseNumber);
         for (int i = 0; i < FootPrintScripts.Length; i++)
         {
@@ -111,7 +111,7 @@ public class CaseDetails : MonoBehaviour {
     {
         // The global level is zero-padded to three digits, so level 7 looks up the term
         // "FeedbackDialogs/Level007".
-        string feedbackCode = CSingleton<Toolbox>.Instance.LevelFeedback.GlobalLevel.ToString("000");
+        string feedbackCode = Toolbox.Instance.LevelFeedback.GlobalLevel.ToString("000");
         string str = LocalizationManager.GetTermTranslation("FeedbackDialogs/Level" + feedbackCode);
         // An empty or missing translation means the level has no feedback dialog, and the buttons
         // keep their normal display.
@@ -140,7 +140,7 @@ public class CaseDetails : MonoBehaviour {
     /// </summary>
     void UpdateTextComponent(int caseNumber) {
         string returnText = "";
-        List<PlayerLevel> levels = CSingleton<Toolbox>.Instance.ChapterManager.GetLevelsFromCase(caseNumber);
+        List<PlayerLevel> levels = Toolbox.Instance.ChapterManager.GetLevelsFromCase(caseNumber);
         int levelsCompleted = 0;
         for (int i = 0; i < levels.Count; i++) {
             if (levels[i].Completed) {
@@ -169,7 +169,7 @@ public class CaseDetails : MonoBehaviour {
     }
 
     public void PlayMiniGame() {
-        CSingleton<Toolbox>.Instance.IsMiniGame = true;
+        Toolbox.Instance.IsMiniGame = true;
         SceneFader.instance.LoadLevel(Scenes.MiniGame, false);
     }
 }

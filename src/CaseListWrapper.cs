@@ -30,12 +30,12 @@ public class CaseListWrapper : MonoBehaviour {
 
     void Start() {
 
-        CSingleton<Toolbox>.Instance.SelectedLevelIsReplay = false;
-        if (CSingleton<Toolbox>.Instance.LevelFeedback.Active)
+        Toolbox.Instance.SelectedLevelIsReplay = false;
+        if (Toolbox.Instance.LevelFeedback.Active)
         {
             // The short durations reopen the chapter almost instantly when returning from a level
             // that has feedback.
-            OpenCaseDetails(CSingleton<Toolbox>.Instance.LevelFeedback.CaseNumber, 0.01f, 0.01f);
+            OpenCaseDetails(Toolbox.Instance.LevelFeedback.CaseNumber, 0.01f, 0.01f);
         }
         List<PlayerChapter> cnf = _caseManager.GetCasesOfCurrentPlayer();
         int chapterToOpen = ChapterManager.TotalChapters;
@@ -51,8 +51,8 @@ public class CaseListWrapper : MonoBehaviour {
         ScrollSnap ss = GetComponent<ScrollSnap>();
         // A stored page is reused only while some chapter is still open and the page index is not
         // negative.
-        if (existsOpenCase && CSingleton<Toolbox>.Instance.CaseListCurrentPage >= 0) {
-            int currentPage = CSingleton<Toolbox>.Instance.CaseListCurrentPage;
+        if (existsOpenCase && Toolbox.Instance.CaseListCurrentPage >= 0) {
+            int currentPage = Toolbox.Instance.CaseListCurrentPage;
             ss.SetPage(currentPage);
         } else {
             int facePage = 0;
@@ -102,17 +102,17 @@ public class CaseListWrapper : MonoBehaviour {
     {
         // A replay keeps the level that was already chosen instead of moving to the next
         // uncompleted one.
-        if (!CSingleton<Toolbox>.Instance.SelectedLevelIsReplay)
+        if (!Toolbox.Instance.SelectedLevelIsReplay)
         {
-            CSingleton<Toolbox>.Instance.SelectedLevel = _caseManager.GetNextLevelOfCase(CSingleton<Toolbox>.Instance.SelectedChapter);
-            Debug.Log("Toolbox.Instance.SelectedLevel " + CSingleton<Toolbox>.Instance.SelectedLevel);
+            Toolbox.Instance.SelectedLevel = _caseManager.GetNextLevelOfCase(Toolbox.Instance.SelectedChapter);
+            Debug.Log("Toolbox.Instance.SelectedLevel " + Toolbox.Instance.SelectedLevel);
         }
         SceneFader.instance.LoadLevel(Scenes.BoardLoading, false);
     }
 
     public void OpenCaseDetails(int caseNumber, float fadeDuration = 0.3f, float animDuration = 0.4f) {
         MasterAudio.PlaySound("papersound");
-        CSingleton<Toolbox>.Instance.SelectedChapter = caseNumber;
+        Toolbox.Instance.SelectedChapter = caseNumber;
         _caseDetailsWrapper.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
         _caseDetails.BackButton.interactable = true;
         _caseDetails.SetCase(caseNumber);
@@ -122,7 +122,7 @@ public class CaseListWrapper : MonoBehaviour {
     }
 
     public void CloseCaseDetails() {
-        CSingleton<Toolbox>.Instance.SelectedChapter = 0;
+        Toolbox.Instance.SelectedChapter = 0;
         MasterAudio.PlaySound("paperthrow");
     }
 }

@@ -43,7 +43,7 @@ public class ChapterManager : MonoBehaviour
             return;
         }
         DontDestroyOnLoad(gameObject);
-        CSingleton<Toolbox>.Instance.ChapterManager = this;
+        Toolbox.Instance.ChapterManager = this;
         Reload();
         SceneManager.sceneLoaded += OnLevelFinishedLoading;
     }
@@ -140,12 +140,12 @@ public class ChapterManager : MonoBehaviour
         if (textObject) {
             TextMeshProUGUI headerText = textObject.GetComponent<TextMeshProUGUI>();
             // Zero or a negative value means no chapter is selected.
-            if (CSingleton<Toolbox>.Instance.SelectedChapter <= 0) {
+            if (Toolbox.Instance.SelectedChapter <= 0) {
                 string selectYourCase = LocalizationManager.GetTermTranslation("CaseList/SelectTheChapter");
                 headerText.text = selectYourCase;
             } else {
                 string caseConst = LocalizationManager.GetTermTranslation("CaseList/ChapterNumber");
-                headerText.text = caseConst + ": " + CSingleton<Toolbox>.Instance.SelectedChapter.ToString();
+                headerText.text = caseConst + ": " + Toolbox.Instance.SelectedChapter.ToString();
             }
         }
     }
@@ -172,7 +172,7 @@ public class ChapterManager : MonoBehaviour
 
             // Actualiza los estados de los capitulos
             for (int i = 1; i <= TotalChapters; i++) {
-                PlayerChapter pc = CSingleton<Toolbox>.Instance.ChapterManager.GetPlayerChapter(i);
+                PlayerChapter pc = Toolbox.Instance.ChapterManager.GetPlayerChapter(i);
                 for (int j = 0; j < LevelChapters.Length; j++) {
                     if (LevelChapters[j].ChapterNumber == i) {
                         // Setup returns true when the curtain animation has just played; the flag
@@ -180,20 +180,20 @@ public class ChapterManager : MonoBehaviour
                         bool caseSetup = LevelChapters[j].Setup(pc.Status, pc.CurtainPlayed);
                         if (caseSetup) {
                             pc.CurtainPlayed = true;
-                            CSingleton<Toolbox>.Instance.ProfileManager.SaveProfiles();
+                            Toolbox.Instance.ProfileManager.SaveProfiles();
                         }
                         break;
                     }
                 }
             }
-            if (CSingleton<Toolbox>.Instance.SelectedChapter > 0)
+            if (Toolbox.Instance.SelectedChapter > 0)
             {
                 Debug.Log("OpenChapterNoAnimation!!!!!!");
-                CSingleton<Toolbox>.Instance.ChapterManager.OpenChapterNoAnimation(CSingleton<Toolbox>.Instance.SelectedChapter);
+                Toolbox.Instance.ChapterManager.OpenChapterNoAnimation(Toolbox.Instance.SelectedChapter);
             }
             // When the game is ending, the chapter screen immediately moves on to the level
             // cutscene scene.
-            if (CSingleton<Toolbox>.Instance.GameEnding)
+            if (Toolbox.Instance.GameEnding)
             {
                 Debug.Log("::: GameEnding ::: SceneLoading");
                 SceneFader.instance.CancelAndReset();
@@ -210,7 +210,7 @@ public class ChapterManager : MonoBehaviour
     // returns a list with all the cases of the current player
     public List<PlayerChapter> GetCasesOfCurrentPlayer()
     {
-        return CSingleton<Toolbox>.Instance.ProfileManager.GetActivePlayerProfile().ModeNormal;
+        return Toolbox.Instance.ProfileManager.GetActivePlayerProfile().ModeNormal;
     }
 
     public PlayerChapter GetPlayerChapter(int caseNumber)
@@ -270,7 +270,7 @@ public class ChapterManager : MonoBehaviour
                 cnf[i].Status = status;
             }
         }
-        CSingleton<Toolbox>.Instance.ProfileManager.SaveProfiles();
+        Toolbox.Instance.ProfileManager.SaveProfiles();
     }
 
     // Returns the next not completed level of that case
@@ -333,16 +333,16 @@ public class ChapterManager : MonoBehaviour
 
     public void PlaySelectedLevel(int globalLevel)
     {
-        CSingleton<Toolbox>.Instance.SelectedLevel = globalLevel;
-        var level = CSingleton<Toolbox>.Instance.SelectedLevel;
-        Debug.Log("Toolbox.Instance.SelectedLevel " + CSingleton<Toolbox>.Instance.SelectedLevel);
+        Toolbox.Instance.SelectedLevel = globalLevel;
+        var level = Toolbox.Instance.SelectedLevel;
+        Debug.Log("Toolbox.Instance.SelectedLevel " + Toolbox.Instance.SelectedLevel);
         // Level 1 always goes through the intro cutscene, and the first visit is recorded in the
         // profile.
         if (level == 1) {
-            var profile = CSingleton<Toolbox>.Instance.ProfileManager.GetActivePlayerProfile();
+            var profile = Toolbox.Instance.ProfileManager.GetActivePlayerProfile();
             if (!profile.IntroPlayed) {
                 profile.IntroPlayed = true;
-                CSingleton<Toolbox>.Instance.ProfileManager.SaveProfiles();
+                Toolbox.Instance.ProfileManager.SaveProfiles();
             }
             SceneFader.instance.LoadLevel(Scenes.CutScene, false);
         } else {

@@ -41,8 +41,8 @@ public class CustomAudioEvents : MonoBehaviour
         // main theme.
         if (SceneManager.GetActiveScene().name == Scenes.SplashPub)
         {
-            MasterAudio.PlaylistMasterVolume = CSingleton<Toolbox>.Instance.VolumeMusic;
-            MasterAudio.MasterVolumeLevel = CSingleton<Toolbox>.Instance.VolumeSFX;
+            MasterAudio.PlaylistMasterVolume = Toolbox.Instance.VolumeMusic;
+            MasterAudio.MasterVolumeLevel = Toolbox.Instance.VolumeSFX;
             playList.ChangePlaylist("MainTheme", true);
         }
         else if (SceneManager.GetActiveScene().name == Scenes.Reset)

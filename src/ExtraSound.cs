@@ -21,6 +21,6 @@ public class ExtraSound : MonoBehaviour {
     void Update()
     {
         // The volume follows the music setting every frame, so changes apply while it plays.
-        _a.volume = CSingleton<Toolbox>.Instance.VolumeMusic;
+        _a.volume = Toolbox.Instance.VolumeMusic;
     }
 }

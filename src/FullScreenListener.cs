@@ -24,8 +24,8 @@ public class FullScreenListener : MonoBehaviour {
     /// a change.
     /// </summary>
     private void Awake() {
-        CSingleton<Toolbox>.Instance.CurrentFullScreen = Screen.fullScreen;
-        CSingleton<Toolbox>.Instance.FullScreen = Screen.fullScreen;
+        Toolbox.Instance.CurrentFullScreen = Screen.fullScreen;
+        Toolbox.Instance.FullScreen = Screen.fullScreen;
         this.Init ();
     }
 
@@ -42,13 +42,13 @@ public class FullScreenListener : MonoBehaviour {
             return;
         }
 
-        if ( CSingleton<Toolbox>.Instance.FullScreen != CSingleton<Toolbox>.Instance.CurrentFullScreen ) {
-            CSingleton<Toolbox>.Instance.CurrentFullScreen = CSingleton<Toolbox>.Instance.FullScreen;
+        if ( Toolbox.Instance.FullScreen != Toolbox.Instance.CurrentFullScreen ) {
+            Toolbox.Instance.CurrentFullScreen = Toolbox.Instance.FullScreen;
             this.UpdateFullScreen();
             return;
         }
-        if ( CSingleton<Toolbox>.Instance.FullScreen != Screen.fullScreen || CSingleton<Toolbox>.Instance.CurrentFullScreen != Screen.fullScreen ) {
-            CSingleton<Toolbox>.Instance.CurrentFullScreen = CSingleton<Toolbox>.Instance.FullScreen = Screen.fullScreen;
+        if ( Toolbox.Instance.FullScreen != Screen.fullScreen || Toolbox.Instance.CurrentFullScreen != Screen.fullScreen ) {
+            Toolbox.Instance.CurrentFullScreen = Toolbox.Instance.FullScreen = Screen.fullScreen;
             this.UpdateFullScreen();
         }
     }
@@ -58,9 +58,9 @@ public class FullScreenListener : MonoBehaviour {
     /// is always 1024x768.
     /// </summary>
     private void UpdateFullScreen() {
-        PlayerPrefs.SetInt("Fullscreen", ( CSingleton<Toolbox>.Instance.FullScreen ) ? 1 : 0 );
+        PlayerPrefs.SetInt("Fullscreen", ( Toolbox.Instance.FullScreen ) ? 1 : 0 );
         PlayerPrefs.Save();
-        if( CSingleton<Toolbox>.Instance.FullScreen ) {
+        if( Toolbox.Instance.FullScreen ) {
             Screen.SetResolution( (int) _nativeResolution.x, (int) _nativeResolution.y, true );
         } else {
             Screen.SetResolution( 1024, 768, false );
@@ -68,6 +68,6 @@ public class FullScreenListener : MonoBehaviour {
 
         // Only components on this same GameObject receive the message, for example
         // FullScreenTrigger.
-        gameObject.SendMessage("FullScreenChanged", CSingleton<Toolbox>.Instance.FullScreen );
+        gameObject.SendMessage("FullScreenChanged", Toolbox.Instance.FullScreen );
     }
 }

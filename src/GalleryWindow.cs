@@ -153,7 +153,7 @@ public class GalleryWindow : MonoBehaviour
     }
 
     private void LoadPlayer() {
-        PlayerProfile playerProfile = CSingleton<Toolbox>.Instance.ProfileManager.GetActivePlayerProfile();
+        PlayerProfile playerProfile = Toolbox.Instance.ProfileManager.GetActivePlayerProfile();
         // The gallery only shows normal-mode chapters. With no profile, or no mode chosen, the
         // previous list is kept.
         if (playerProfile != null && playerProfile.GameModeChoosen) {

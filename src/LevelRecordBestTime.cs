@@ -32,7 +32,7 @@ public class LevelRecordBestTime : MonoBehaviour {
             GameObject currentObject = data.pointerCurrentRaycast.gameObject;
             FootprintLevel rf = currentObject.GetComponent<FootprintLevel>();
             if (rf.Completed) {
-                List<PlayerLevel> levels = CSingleton<Toolbox>.Instance.ChapterManager.GetLevelsFromCase(CSingleton<Toolbox>.Instance.SelectedChapter);
+                List<PlayerLevel> levels = Toolbox.Instance.ChapterManager.GetLevelsFromCase(Toolbox.Instance.SelectedChapter);
                 // Footprint objects must be named "Foot" plus their 1-based level index within the
                 // chapter, which is used as the list index.
                 int n = int.Parse(currentObject.name.Replace("Foot", ""));

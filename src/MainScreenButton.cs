@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public class MainScreenButton : MonoBehaviour {
 
     public void PlayAction() {
-        CSingleton<Toolbox>.Instance.SelectedChapter = 0;
+        Toolbox.Instance.SelectedChapter = 0;
         // Any fade that is running is cancelled before the chapter list loads, and the selection
         // is cleared first so no chapter opens automatically.
         SceneFader.instance.CancelAndReset();

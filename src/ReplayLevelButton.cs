@@ -71,13 +71,13 @@ public class ReplayLevelButton : Button
         }
         // The Toolbox values are read by the next scene. The display level is looked up for the
         // chapter already selected, so SelectedChapter must be set before this call.
-        CSingleton<Toolbox>.Instance.SelectedLevel          = GlobalLevel;
-        CSingleton<Toolbox>.Instance.SelectedLevelDisplay   = (_caseManager.GetDisplayLevelOfLevel(CSingleton<Toolbox>.Instance.SelectedChapter, GlobalLevel) );
-        CSingleton<Toolbox>.Instance.SelectedLevelIsReplay  = true;
+        Toolbox.Instance.SelectedLevel          = GlobalLevel;
+        Toolbox.Instance.SelectedLevelDisplay   = (_caseManager.GetDisplayLevelOfLevel(Toolbox.Instance.SelectedChapter, GlobalLevel) );
+        Toolbox.Instance.SelectedLevelIsReplay  = true;
         LevelSelectTitle.gameObject.SetActive(true);
         LevelSelectDisplay.gameObject.SetActive(true);
-        Debug.Log(CSingleton<Toolbox>.Instance.SelectedChapter + " - " + CSingleton<Toolbox>.Instance.SelectedLevelDisplay);
-        LevelSelectDisplay.text = CSingleton<Toolbox>.Instance.SelectedChapter + " - " + CSingleton<Toolbox>.Instance.SelectedLevelDisplay;
+        Debug.Log(Toolbox.Instance.SelectedChapter + " - " + Toolbox.Instance.SelectedLevelDisplay);
+        LevelSelectDisplay.text = Toolbox.Instance.SelectedChapter + " - " + Toolbox.Instance.SelectedLevelDisplay;
     }
 
     /// <summary>

@@ -53,7 +53,7 @@ public class ResetGame : MonoBehaviour
             Destroy(optionMenagers.gameObject);
         }
 
-        CSingleton<Toolbox>.Instance.CutsceneNumber = 1;
+        Toolbox.Instance.CutsceneNumber = 1;
         // In the Reset scene the screen is set black at once and the fader loads the main screen;
         // elsewhere it loads directly.
         if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == Scenes.Reset)

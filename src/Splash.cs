@@ -26,9 +26,9 @@ public class Splash : MonoBehaviour
     
     private void Start()
     {
-        CSingleton<Toolbox>.Instance.DisplayIntro       = true;
-        CSingleton<Toolbox>.Instance.VolumeSFX          = PlayerPrefs.GetFloat("SoundVolume", 1f);
-        CSingleton<Toolbox>.Instance.VolumeMusic        = PlayerPrefs.GetFloat("MusicVolume", 1f);
+        Toolbox.Instance.DisplayIntro                   = true;
+        Toolbox.Instance.VolumeSFX                      = PlayerPrefs.GetFloat("SoundVolume", 1f);
+        Toolbox.Instance.VolumeMusic                    = PlayerPrefs.GetFloat("MusicVolume", 1f);
         // Without the image the publisher splash is skipped at once, but volumes are still loaded
         // first.
         if (!File.Exists(Path.Combine(Application.streamingAssetsPath, "splashpub.jpg")))

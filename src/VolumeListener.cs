@@ -18,7 +18,7 @@ public class VolumeListener : MonoBehaviour
         // Ignored until Master Audio has its sounds ready, so calls made too early are lost.
         if (!DarkTonic.MasterAudio.MasterAudio.SoundsReady) return;
         _customAudioEvents.ResetPlayListVolumes();
-        DarkTonic.MasterAudio.MasterAudio.PlaylistMasterVolume      = CSingleton<Toolbox>.Instance.VolumeMusic;
-        DarkTonic.MasterAudio.MasterAudio.MasterVolumeLevel         = CSingleton<Toolbox>.Instance.VolumeSFX;
+        DarkTonic.MasterAudio.MasterAudio.PlaylistMasterVolume      = Toolbox.Instance.VolumeMusic;
+        DarkTonic.MasterAudio.MasterAudio.MasterVolumeLevel         = Toolbox.Instance.VolumeSFX;
     }
 }

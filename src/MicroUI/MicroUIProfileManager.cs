@@ -43,14 +43,14 @@ public class MicroUIProfileManager : MonoBehaviour
     {
         // Init runs on Awake and again after every scene load. Only the first registered manager
         // survives across scenes, and any later copy destroys itself.
-        if (CSingleton<Toolbox>.Instance.ProfileManager != null && CSingleton<Toolbox>.Instance.ProfileManager != this)
+        if (Toolbox.Instance.ProfileManager != null && Toolbox.Instance.ProfileManager != this)
         {
             Destroy(gameObject);
             Debug.LogWarning("More than one ProfileManager prefab exists in this Scene. Destroying the newer one called '" + GetInstanceID() + "'. You may wish to set up a Bootstrapper Scene so this does not occur.");
             return;
         }
         DontDestroyOnLoad(gameObject);
-        CSingleton<Toolbox>.Instance.ProfileManager = this;
+        Toolbox.Instance.ProfileManager = this;
     }
     
     internal ChapterManager ChapterManager;
@@ -241,7 +241,7 @@ public class MicroUIProfileManager : MonoBehaviour
         {
             listener.UpdatePlayerName();
         }
-        CSingleton<Toolbox>.Instance.Reset();
+        Toolbox.Instance.Reset();
     }
     /// <summary>
     /// Drops null profiles and profiles with an empty name, then saves. A player added with an

@@ -78,7 +78,7 @@ private void Awake() {
 	// A board already in the scene is used as is. Otherwise the board for the selected chapter is
 	// spawned; chapters count from 1, so chapter 1 uses Boards[0].
 	if (FindObjectsOfType<MiniGameBoard>().Length == 0) {
-		int index = CSingleton<Toolbox>.Instance.SelectedChapter;
+		int index = Toolbox.Instance.SelectedChapter;
 		GameObject go = Instantiate(Boards[index - 1], Vector3.zero, Quaternion.identity);
 		if (go) {
 			go.name = Boards[index - 1].name;
@@ -214,11 +214,11 @@ private void CheckFinish() {
 	if (Player.CurrentNode == Killer.CurrentNode) {
 		RestartButton.interactable = false;
 		KillerJailed               = true;
-		CSingleton<Toolbox>.Instance.ProfileManager.SaveProfiles();
+		Toolbox.Instance.ProfileManager.SaveProfiles();
 	}
-	int             currentCase   = CSingleton<Toolbox>.Instance.SelectedChapter;
-	var             levelsOfCase  = CSingleton<Toolbox>.Instance.ChapterManager.GetLevelsFromCase(currentCase);
-	PlayerChapter   currentChap   = CSingleton<Toolbox>.Instance.ChapterManager.GetPlayerChapter(currentCase);
+	int             currentCase   = Toolbox.Instance.SelectedChapter;
+	var             levelsOfCase  = Toolbox.Instance.ChapterManager.GetLevelsFromCase(currentCase);
+	PlayerChapter   currentChap   = Toolbox.Instance.ChapterManager.GetPlayerChapter(currentCase);
 	int             levelsFinish  = 0;
 	if (levelsOfCase != null && currentChap != null) {
 		for (int i = 0; i < levelsOfCase.Count; i++) {
@@ -230,13 +230,13 @@ private void CheckFinish() {
 		if (levelsFinish == levelsOfCase.Count) {
 			if (currentCase == ChapterManager.TotalChapters) {
 				//Jogo Finalizado!!!!
-				CSingleton<Toolbox>.Instance.GameEnding = true;
+				Toolbox.Instance.GameEnding = true;
 				return;
 			}
-			var nextChap  = CSingleton<Toolbox>.Instance.ChapterManager.GetPlayerChapter(currentCase + 1);
+			var nextChap  = Toolbox.Instance.ChapterManager.GetPlayerChapter(currentCase + 1);
 			// Only a locked next case is opened; any other status is left as it is.
 			if (nextChap    != null && nextChap.Status == CaseStatus.LOCKED) {
-				CSingleton<Toolbox>.Instance.ChapterManager.SetCaseStatus(currentCase + 1, CaseStatus.OPEN);    // desbloqueando o proximo caso
+				Toolbox.Instance.ChapterManager.SetCaseStatus(currentCase + 1, CaseStatus.OPEN);    // desbloqueando o proximo caso
 			}
 		}
 	}
@@ -255,10 +255,10 @@ private IEnumerator CoTriggerFeedbackDialog() {
 	TextTypeWritter.SetStart();
 }
 public void ResetIsMiniGame() {
-	CSingleton<Toolbox>.Instance.IsMiniGame = false;
+	Toolbox.Instance.IsMiniGame = false;
 }
 
-public void BackToCaseSelect() => SceneFader.instance.LoadLevel(CSingleton<Toolbox>.Instance.GameEnding ? Scenes.GameEnding : Scenes.SelectCase, false);
+public void BackToCaseSelect() => SceneFader.instance.LoadLevel(Toolbox.Instance.GameEnding ? Scenes.GameEnding : Scenes.SelectCase, false);
 
 /// <summary>
 /// Blocks the player's own spot so the killer cannot enter it. This works once per level, since
