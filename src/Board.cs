@@ -76,9 +76,8 @@ public class Board : MonoBehaviour
             gapRect.localScale = Vector3.one;
             gapRect.anchoredPosition = new Vector2(1024f, -768f);
             
-            RectTransform thisRect = _bgGap.GetComponent<RectTransform>();
             // Being the first sibling draws the panel behind the rest of the container.
-            thisRect.SetAsFirstSibling();
+            gapRect.SetAsFirstSibling();
 
             _bgGap.AddComponent<Image>().color = Color.black;
         }

@@ -81,7 +81,7 @@ public class CaseListWrapper : MonoBehaviour {
 	        // Items are spaced 286 units apart horizontally, so item i sits at start.x +
 	        // 286*(i-1).
 	        Vector3 position = new Vector3(posItemStart.x + (286*(i-1)), posItemStart.y, posItemStart.z);
-            GameObject obj = (GameObject)Instantiate(caseTemplate.gameObject, caseTemplate.transform.localPosition, Quaternion.identity);
+            GameObject obj = Instantiate(caseTemplate.gameObject, caseTemplate.transform.localPosition, Quaternion.identity);
             // Names are padded to three digits, for example "Case007".
             obj.name = "Case" + i.ToString().PadLeft(3, Convert.ToChar("0"));
             obj.transform.SetParent(rect);

@@ -83,7 +83,7 @@ public class GalleryWindow : MonoBehaviour
         if (galleryCaseFinded != null) {
             // Each case owns 10 consecutive sprites. For example, page 2 with 3 completed levels
             // shows CasesSprites[20] to [22] and empty sprites for the rest.
-            int levelSpriteIndex = page * 10;
+            int levelSpriteIndex = page * ChapterManager.TotalChaptersLevels;
             for (int i = 0; i < galleryCaseFinded.GalleryLevelItems.Length; i++) {
                 GalleryLevelItem item = galleryCaseFinded.GalleryLevelItems[i];
                 // Completed levels are counted, not identified, so the first N items are revealed

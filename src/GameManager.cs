@@ -1558,13 +1558,11 @@ public class GameManager : MonoBehaviour
             {
                 for (int i = BoardSelected; i < NumColors; i++)
                 {
-                    // Equal to i. Since BoardSelected is one-based, index i is the board just
-                    // after the current one.
-                    int descIndex = i - 1 + 1;
-
-                    if (boardsNotCompleted[descIndex])
+                    // BoardSelected is one-based, so index i is the board just after the
+                    // current one.
+                    if (boardsNotCompleted[i])
                     {
-                        BoardSelected = descIndex + 1;
+                        BoardSelected = i + 1;
                         return;
                     }
                 }

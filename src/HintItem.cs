@@ -51,7 +51,7 @@ public class HintItem : MonoBehaviour {
 
         _timer += Time.deltaTime;
         // With SecondsToFill 0 this divides by zero; with 30, after 15 seconds the fill is 0.5.
-        this.FillAmount = _timer / (float)SecondsToFill;
+        this.FillAmount = _timer / SecondsToFill;
 
         if(_timer >= SecondsToFill) {
             HintWrapper.HintFilled();

@@ -73,7 +73,7 @@ public class SelectionItemCase : MonoBehaviour, IPointerClickHandler
         {
             Debug.LogError("myInfo NULL caseNumber " + caseNumber);
         }
-        ChapterInfo cMe                 = global::ChapterManager.GetLocaleInfoFromCase(caseNumber);
+        ChapterInfo cMe                 = ChapterManager.GetLocaleInfoFromCase(caseNumber);
         if (cMe == null)
         {
             Debug.LogError("myStaticInfo NULL caseNumber " + caseNumber);

@@ -47,7 +47,7 @@ namespace Host
             Build.NewImage("LoadingBar", canvas, "loading_bar", 0, 0, 600, 40).gameObject.AddComponent<FakeLoading>();
         }
 
-        // Made in execution order (SCOPE C8): LevelLoader before GameManager, ContainerPosition after both.
+        // Made in execution order: LevelLoader before GameManager, ContainerPosition after both.
         private static void Make()
         {
             Build.NewCamera().gameObject.AddComponent<PixelPerfect>();

@@ -20,7 +20,7 @@ namespace Host
             SceneManager.sceneLoaded += OnLoaded;
         }
 
-        // The scene's event that builds the case list (SCOPE C3).
+        // The scene's event that builds the case list.
         private static void OnLoaded(Scene scene, LoadSceneMode mode)
         {
             if (scene.name != Scenes.SelectCase)
@@ -47,7 +47,7 @@ namespace Host
             Button back = Build.NewButton("MainScreenBackButton", canvas, "button_back", null, null, -850, 480, 120, 80);
             back.onClick.AddListener(back.gameObject.AddComponent<MainScreenBackButton>().BacktoMainScreen);
             MakeReopenWindow(canvas);
-            // Made before the case details: its Start reads the level feedback first (SCOPE C8).
+            // Made before the case details: its Start reads the level feedback first.
             CaseListWrapper list = MakeCaseList(canvas);
             MakeCaseDetails(canvas, list, back.GetComponent<MainScreenBackButton>());
         }

@@ -98,7 +98,7 @@ namespace MicroUI
 
 				// Compares references, so only the same instance matches. If the profile is null,
 				// every reset slot matches.
-				if ((object)item.PlayerProfile == (object)profile)
+				if (item.PlayerProfile == profile)
 				{
 					item.GetComponent<Button>().Select();
 					item.Selected = true;
